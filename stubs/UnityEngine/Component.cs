@@ -19,8 +19,8 @@ namespace UnityEngine
 			set { go.tag = value; }
 		}
 
-		internal override string GetName() { return go != null ? go.name : base.GetName(); }
-		internal override void SetName(string pName) { if (go != null) go.name = pName; else base.SetName(pName); }
+		internal override string GetName() { return (object)go != null ? go.name : base.GetName(); }
+		internal override void SetName(string pName) { if ((object)go != null) go.name = pName; else base.SetName(pName); }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }

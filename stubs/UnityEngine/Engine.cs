@@ -13,6 +13,7 @@ namespace UnityEngine
 		private static readonly List<Component> components = new List<Component>();
 		private static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
 		private static readonly List<Component> pendingWake = new List<Component>();
+		private static readonly List<Component> built = new List<Component>();
 		private static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		private static readonly List<InvokeItem> invokes = new List<InvokeItem>();
 		private static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
@@ -62,7 +63,7 @@ namespace UnityEngine
 			pObject.components.Add(pComponent);
 			components.Add(pComponent);
 			if (pObject.asset) return;
-			if (suspended > 0) pendingWake.Add(pComponent);
+			if (suspended > 0) { pendingWake.Add(pComponent); built.Add(pComponent); }
 			else if (pObject.activeInHierarchy) Wake(pComponent);
 		}
 
@@ -75,7 +76,7 @@ namespace UnityEngine
 			string key = pType.FullName + ":" + pName;
 			MethodInfo result;
 			if (methods.TryGetValue(key, out result)) return result;
-			for (Type t = pType; t != null && t != typeof(Component); t = t.BaseType)
+			for (Type t = pType; (object)t != null && t != typeof(Component); t = t.BaseType)
 			{
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -238,7 +239,30 @@ namespace UnityEngine
 			suspended++;
 			try { pBuild(); }
 			finally { suspended--; }
-			if (suspended == 0) WakePending();
+			if (suspended == 0)
+			{
+				foreach (Component c in built.ToArray()) Fill(c);
+				built.Clear();
+				WakePending();
+			}
+		}
+
+		/// <summary>
+		/// What loading a scene or an asset does to a script's serialized fields: a null serializable class,
+		/// array or list becomes an empty one.
+		/// </summary>
+		private static void Fill(Component pComponent)
+		{
+			for (Type t = pComponent.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (IsSerialized(f) && !f.FieldType.IsValueType && f.FieldType != typeof(string) && !typeof(Object).IsAssignableFrom(f.FieldType))
+					{
+						f.SetValue(pComponent, CopyValue(f.GetValue(pComponent), f.FieldType, o => o, 0));
+					}
+				}
+			}
 		}
 
 		private static void WakePending()
@@ -292,7 +316,11 @@ namespace UnityEngine
 				}
 			}
 			finally { suspended--; }
-			if (suspended == 0) WakePending();
+			if (suspended == 0)
+			{
+				built.Clear();
+				WakePending();
+			}
 			return map[pOriginal];
 		}
 
@@ -306,7 +334,7 @@ namespace UnityEngine
 			copy.selfActive = pSource.selfActive;
 			pMap[pSource] = copy;
 			pMap[pSource.transform] = copy.transform;
-			if (pParent != null)
+			if ((object)pParent != null)
 			{
 				copy.transform.parentTransform = pParent;
 				pParent.children.Add(copy.transform);
@@ -369,7 +397,7 @@ namespace UnityEngine
 			object result = Activator.CreateInstance(pType, true);
 			if (pValue == null) return result;
 			bool engineType = pType.Assembly == typeof(Object).Assembly;
-			for (Type t = pType; t != null && t != typeof(object); t = t.BaseType)
+			for (Type t = pType; (object)t != null && t != typeof(object); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -398,7 +426,7 @@ namespace UnityEngine
 			{
 				if (go.activeInHierarchy && !go.asset) SleepTree(go);
 				DestroyTree(go);
-				if (go.transform.parentTransform != null) go.transform.parentTransform.children.Remove(go.transform);
+				if ((object)go.transform.parentTransform != null) go.transform.parentTransform.children.Remove(go.transform);
 			}
 			else if (pObject is Component c)
 			{
@@ -568,7 +596,7 @@ namespace UnityEngine
 			pendingOperation = null;
 			foreach (GameObject go in LiveObjects())
 			{
-				if (go.transform.parentTransform == null && !go.persistent && !go.destroyed) DestroyNow(go);
+				if ((object)go.transform.parentTransform == null && !go.persistent && !go.destroyed) DestroyNow(go);
 			}
 			loadedLevelName = scene;
 			Build(scenes[scene]);
@@ -623,12 +651,13 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects.ToArray())
 			{
-				if (!go.destroyed && go.transform.parentTransform == null && !go.asset) DestroyNow(go);
+				if (!go.destroyed && (object)go.transform.parentTransform == null && !go.asset) DestroyNow(go);
 			}
 			objects.Clear();
 			components.Clear();
 			startQueue.Clear();
 			pendingWake.Clear();
+			built.Clear();
 			coroutines.Clear();
 			invokes.Clear();
 			destroyQueue.Clear();

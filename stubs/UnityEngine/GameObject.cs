@@ -37,7 +37,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				for (Transform t = transform; t != null; t = t.parentTransform)
+				for (Transform t = transform; (object)t != null; t = t.parentTransform)
 				{
 					if (!t.gameObject.selfActive) return false;
 				}
@@ -164,10 +164,10 @@ namespace UnityEngine
 				if (!go.activeInHierarchy) continue;
 				if (name.Contains("/"))
 				{
-					if (go.transform.parentTransform == null && go.name == name.Split('/')[0])
+					if ((object)go.transform.parentTransform == null && go.name == name.Split('/')[0])
 					{
 						Transform t = go.transform.Find(name.Substring(name.IndexOf('/') + 1));
-						if (t != null) return t.gameObject;
+						if ((object)t != null) return t.gameObject;
 					}
 				}
 				else if (go.name == name)

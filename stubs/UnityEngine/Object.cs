@@ -67,7 +67,7 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.persistent = true;
+			if ((object)go != null) go.transform.root.gameObject.persistent = true;
 		}
 
 		public static Object FindObjectOfType(Type type)

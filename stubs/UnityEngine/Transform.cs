@@ -32,14 +32,14 @@ namespace UnityEngine
 
 		public Vector3 position
 		{
-			get { return parentTransform != null ? parentTransform.TransformPoint(lp) : lp; }
-			set { lp = parentTransform != null ? parentTransform.InverseTransformPoint(value) : value; }
+			get { return (object)parentTransform != null ? parentTransform.TransformPoint(lp) : lp; }
+			set { lp = (object)parentTransform != null ? parentTransform.InverseTransformPoint(value) : value; }
 		}
 
 		public Quaternion rotation
 		{
-			get { return parentTransform != null ? parentTransform.rotation * lr : lr; }
-			set { lr = parentTransform != null ? Quaternion.Inverse(parentTransform.rotation) * value : value; }
+			get { return (object)parentTransform != null ? parentTransform.rotation * lr : lr; }
+			set { lr = (object)parentTransform != null ? Quaternion.Inverse(parentTransform.rotation) * value : value; }
 		}
 
 		public Vector3 eulerAngles
@@ -52,7 +52,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector3 s = parentTransform != null ? parentTransform.lossyScale : Vector3.one;
+				Vector3 s = (object)parentTransform != null ? parentTransform.lossyScale : Vector3.one;
 				return new Vector3(s.x * ls.x, s.y * ls.y, s.z * ls.z);
 			}
 		}
@@ -81,15 +81,15 @@ namespace UnityEngine
 			Vector3 worldScale = lossyScale;
 			bool wasActive = go.activeInHierarchy;
 
-			if (parentTransform != null) parentTransform.children.Remove(this);
+			if ((object)parentTransform != null) parentTransform.children.Remove(this);
 			parentTransform = parent;
-			if (parent != null) parent.children.Add(this);
+			if ((object)parent != null) parent.children.Add(this);
 
 			if (worldPositionStays)
 			{
 				position = worldPosition;
 				rotation = worldRotation;
-				Vector3 s = parent != null ? parent.lossyScale : Vector3.one;
+				Vector3 s = (object)parent != null ? parent.lossyScale : Vector3.one;
 				ls = new Vector3(Div(worldScale.x, s.x), Div(worldScale.y, s.y), Div(worldScale.z, s.z));
 			}
 			Engine.ActivityChanged(go, wasActive);
@@ -102,7 +102,7 @@ namespace UnityEngine
 			get
 			{
 				Transform t = this;
-				while (t.parentTransform != null) t = t.parentTransform;
+				while ((object)t.parentTransform != null) t = t.parentTransform;
 				return t;
 			}
 		}
@@ -124,7 +124,7 @@ namespace UnityEngine
 				{
 					if (child.name == part) { next = child; break; }
 				}
-				if (next == null) return null;
+				if ((object)next == null) return null;
 				t = next;
 			}
 			return t;
@@ -132,7 +132,7 @@ namespace UnityEngine
 
 		public bool IsChildOf(Transform parent)
 		{
-			for (Transform t = this; t != null; t = t.parentTransform)
+			for (Transform t = this; (object)t != null; t = t.parentTransform)
 			{
 				if (t == parent) return true;
 			}
@@ -148,12 +148,12 @@ namespace UnityEngine
 		public Vector3 TransformPoint(Vector3 position)
 		{
 			Vector3 p = lp + lr * new Vector3(position.x * ls.x, position.y * ls.y, position.z * ls.z);
-			return parentTransform != null ? parentTransform.TransformPoint(p) : p;
+			return (object)parentTransform != null ? parentTransform.TransformPoint(p) : p;
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 position)
 		{
-			Vector3 p = parentTransform != null ? parentTransform.InverseTransformPoint(position) : position;
+			Vector3 p = (object)parentTransform != null ? parentTransform.InverseTransformPoint(position) : position;
 			p = Quaternion.Inverse(lr) * (p - lp);
 			return new Vector3(Div(p.x, ls.x), Div(p.y, ls.y), Div(p.z, ls.z));
 		}
