@@ -1,5 +1,6 @@
 // The start program: does the engine's part (scenes, prefabs, frames, input) and reads one command a line.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
@@ -84,23 +85,61 @@ namespace Start
 			EngineHost.Step();
 		}
 
+		/// <summary>
+		/// Taps the centre of the active collider of the object named so (or "Parent/Name"), through the camera
+		/// above it; the newest such object when there are several.
+		/// </summary>
 		public static void Press(string pName)
 		{
-			Console.WriteLine("no active collider named " + pName);
+			Collider target = Find(pName);
+			if (target == null)
+			{
+				Console.WriteLine("no active collider named " + pName);
+				return;
+			}
+			Camera camera = null;
+			for (Transform t = target.transform; t != null && camera == null; t = t.parent) camera = t.GetComponent<Camera>();
+			Vector3 centre = target is BoxCollider box ? box.center : target is SphereCollider sphere ? sphere.center : Vector3.zero;
+			Tap((camera ?? Camera.main).WorldToScreenPoint(target.transform.TransformPoint(centre)));
+		}
+
+		public static Collider Find(string pName)
+		{
+			string[] path = pName.Split('/');
+			Collider found = null;
+			foreach (Collider c in UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
+			{
+				if (!c.enabled || c.name != path[path.Length - 1]) continue;
+				Transform t = c.transform.parent;
+				bool match = true;
+				for (int i = path.Length - 2; i >= 0 && match; i--)
+				{
+					while (t != null && t.name.Replace("(Clone)", string.Empty) != path[i]) t = t.parent;
+					match = t != null;
+					if (t != null) t = t.parent;
+				}
+				if (match) found = c;
+			}
+			return found;
 		}
 	}
 
+	/// <summary>The "show" command: the open dialogs and the texts of the visible labels.</summary>
 	public static class Show
 	{
 		public static void Print()
 		{
-		}
-	}
-
-	public static class Boot
-	{
-		public static void Start()
-		{
+			List<string> dialogs = new List<string>();
+			foreach (Dialog d in UnityEngine.Object.FindObjectsOfType(typeof(Dialog))) dialogs.Add(d.name);
+			Console.WriteLine("dialogs: " + (dialogs.Count > 0 ? string.Join(", ", dialogs) : "none"));
+			foreach (FontSelector label in UnityEngine.Object.FindObjectsOfType(typeof(FontSelector)))
+			{
+				if (!string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + label.gameObject.name + ": " + label.text);
+			}
+			foreach (NGUILabel label in UnityEngine.Object.FindObjectsOfType(typeof(NGUILabel)))
+			{
+				if (!string.IsNullOrEmpty(label.text)) Console.WriteLine("  " + label.gameObject.name + ": " + label.text);
+			}
 		}
 	}
 }

@@ -1,0 +1,150 @@
+// The start program's Global prefab, its startUp prefabs and the intro scene.
+using UnityEngine;
+
+namespace Start
+{
+	public static class GlobalPrefabs
+	{
+		public static GameObject global;
+
+		public static void Register()
+		{
+			global = EngineHost.Prefab(MakeGlobal);
+			EngineHost.RegisterPrefab(Global.RESOURCE_PREFAB, global);
+			EngineHost.RegisterScene("scene_intro", Intro);
+		}
+
+		/// <summary>scene_intro: the Global prefab and the splash, which plays by itself.</summary>
+		public static void Intro()
+		{
+			GameObject placed = Object.Instantiate(global);
+			placed.name = "Global";
+			GameObject intro = Build.Node("Intro");
+			intro.AddComponent<Intro>();
+			Build.Anim(intro, Build.Clip("Intro", 2f, WrapMode.Once, 2f, "Event_Animation_Complete"));
+		}
+
+		private static GameObject MakeGlobal()
+		{
+			Global script = Build.Node<Global>("Global");
+			script.startUp = new GameObject[]
+			{
+				MakeData(),
+				MakeAudio(),
+				MakeFonts(),
+				MakeDialogs(),
+				Build.Node<AchievementManager>("Achievements").gameObject,
+			};
+			foreach (GameObject prefab in script.startUp) prefab.transform.SetParent(script.transform, false);
+			return script.gameObject;
+		}
+
+		private static GameObject MakeData()
+		{
+			DataManager data = Build.Node<DataManager>("Data");
+			Build.Populate("GameData.json", data);
+			return data.gameObject;
+		}
+
+		private static GameObject MakeAudio()
+		{
+			GlobalAudio audio = Build.Node<GlobalAudio>("Audio");
+			audio.channels = new AudioChannel[]
+			{
+				Channel(GlobalAudio.CHANNEL_SFX, audio.transform, 3),
+				Channel(GlobalAudio.CHANNEL_MUSIC, audio.transform, 1),
+			};
+			audio.clips = new AudioPlayerClip[] { Clip("Music", Build.Sound("Music", 60f), true) };
+			audio.dropbags = new AudioDropbag[0];
+			return audio.gameObject;
+		}
+
+		/// <summary>A named channel with its players, each an AudioPlayer with its TweenerVolume and AudioSource.</summary>
+		public static AudioChannel Channel(string pName, Transform pParent, int pPlayers)
+		{
+			AudioChannel channel = new AudioChannel();
+			channel.name = pName;
+			channel.players = new AudioPlayer[pPlayers];
+			for (int i = 0; i < pPlayers; i++)
+			{
+				channel.players[i] = Build.Node<AudioPlayer>(pName + " " + i, pParent);
+				channel.players[i].GetComponent<TweenerVolume>().player = channel.players[i];
+			}
+			return channel;
+		}
+
+		public static AudioPlayerClip Clip(string pName, AudioClip pClip, bool pLoop)
+		{
+			AudioPlayerClip clip = new AudioPlayerClip();
+			clip.name = pName;
+			clip.clip = pClip;
+			clip.loop = pLoop;
+			return clip;
+		}
+
+		private static GameObject MakeFonts()
+		{
+			JM_FontManager fonts = Build.Node<JM_FontManager>("Fonts");
+			fonts.unityFontUnicode = new Font();
+			fonts.unityFontUnicode.name = "Unicode";
+			fonts.unityFontMyanmar = new Font();
+			fonts.unityFontMyanmar.name = "Myanmar";
+			return fonts.gameObject;
+		}
+
+		//////////////////////////////////////////////
+		//	Dialogs
+		//////////////////////////////////////////////
+
+		private static GameObject MakeDialogs()
+		{
+			GlobalDialogs dialogs = Build.Node<GlobalDialogs>("Dialogs");
+			Manager(dialogs, Global.DIALOGS_OPEN, Global.DIALOGS_CLOSE, 10f);
+			GlobalDialog_Loading loading = Dialog<GlobalDialog_Loading>(Global.DIALOGS_LOADING, false);
+			loading.maskRange = new Range(0f, 720f);
+			loading.events.opened.name = GlobalReference.EVENT_LOADING_OPENED;
+			loading.events.closed.name = GlobalReference.EVENT_LOADING_CLOSED;
+			GlobalDialog_Settings settings = Dialog<GlobalDialog_Settings>(Global.DIALOGS_SETTINGS, true);
+			settings.sliderFX.offset = new Vector2(200f, 0f);
+			settings.sliderMusic.offset = new Vector2(200f, 0f);
+			dialogs.dialogs = new Dialog[]
+			{
+				loading,
+				settings,
+				Dialog<GlobalDialog_Credits>(Global.DIALOGS_CREDITS, true),
+				Dialog<GlobalDialog_Connecting>(Global.DIALOGS_CONNECTING, false),
+				Dialog<GlobalDialog_Message>(Global.DIALOGS_MESSAGE, false),
+				Dialog<GlobalDialog_Confirm>(Global.DIALOGS_CONFIRM, false),
+				Dialog<GlobalDialog_TermsAndContition>(MenuScene.DIALOGS_TERMS, false),
+			};
+			foreach (Dialog d in dialogs.dialogs) d.transform.SetParent(dialogs.transform, false);
+			return dialogs.gameObject;
+		}
+
+		/// <summary>
+		/// A dialog manager: its own UI camera and a full-screen blocker behind its dialogs. The open and close
+		/// events it listens to are its settings.
+		/// </summary>
+		public static void Manager(DialogManager pManager, string pOpen, string pClose, float pDepth)
+		{
+			pManager.eventOpen = pOpen;
+			pManager.eventClose = pClose;
+			pManager.camera = Build.UICamera(pManager.gameObject, pDepth);
+			DialogBlocker blocker = Build.Node<DialogBlocker>("Blocker", pManager.transform, new Vector3(0f, 0f, Build.UI_DISTANCE + 50f));
+			Build.Box(blocker.gameObject, new Vector3(Boot.SCREEN_WIDTH, Boot.SCREEN_HEIGHT, 1f));
+			blocker.manager = pManager;
+			blocker.gameObject.SetActive(false);
+			pManager.blocker = blocker;
+		}
+
+		/// <summary>A dialog placeholder named after its dialog name, with its "In" and "Out" clips.</summary>
+		public static T Dialog<T>(string pName, bool pPause) where T : Dialog
+		{
+			T dialog = Build.Placeholder<T>(pName, null, new Vector3(0f, 0f, Build.UI_DISTANCE));
+			dialog.name = pName;
+			dialog.pause = pPause;
+			Build.DialogClips(dialog.gameObject);
+			return dialog;
+		}
+	}
+}
