@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EldaFen.Tests
+{
+	/// <summary>
+	/// Each test starts from an empty engine with its own prefs file, and collects the log lines.
+	/// </summary>
+	public abstract class TestHost : IDisposable
+	{
+		protected readonly List<string> log = new List<string>();
+		protected readonly string folder = Directory.CreateTempSubdirectory("eldafen").FullName;
+
+		protected TestHost()
+		{
+			EngineHost.PrefsPath = Path.Combine(folder, "test.prefs");
+			EngineHost.Reset();
+			EngineHost.Logged += log.Add;
+		}
+
+		public virtual void Dispose()
+		{
+			EngineHost.Logged -= log.Add;
+			EngineHost.Reset();
+			Directory.Delete(folder, true);
+		}
+
+		protected static void Run(float pSeconds) { EngineHost.Run(pSeconds); }
+	}
+}
