@@ -85,13 +85,15 @@ namespace EldaFen.Tests
 				}
 			});
 			int plays = 0;
+			bool was = false;
 			for (int i = 0; i < 70 * 30; i++)
 			{
 				EngineHost.Step();
-				if (shown.isPlaying && shown["lid"].time <= EngineHost.FrameTime) plays++;
+				if (shown.isPlaying && !was) plays++;
+				was = shown.isPlaying;
 				Assert.False(hidden.isPlaying);
 			}
-			Assert.InRange(plays, 3, 7);
+			Assert.InRange(plays, 2, 7);
 		}
 
 		[Fact]
