@@ -107,26 +107,25 @@ namespace UnityEngine
 			m_Fresh = false;
 			int run = m_Run;
 			float lo = Mathf.Min(from, to), hi = Mathf.Max(from, to);
-			// Each event once per pass: its times (repeated each loop) inside the part of the clip played.
-			List<KeyValuePair<float, AnimationEvent>> due = new List<KeyValuePair<float, AnimationEvent>>();
-			foreach (AnimationEvent e in clip.events)
+			// Each event once per pass: its times (repeated each loop) inside the part of the clip played,
+			// in order (at equal times the end of a loop before the start of the next).
+			List<(float at, float k, int i, AnimationEvent e)> due = new List<(float, float, int, AnimationEvent)>();
+			AnimationEvent[] events = clip.events;
+			for (int i = 0; i < events.Length; i++)
 			{
-				if (!loop)
+				AnimationEvent e = events[i];
+				float k = loop ? Mathf.Max(0f, Mathf.Ceil((lo - e.time) / len)) : 0f;
+				for (float at = e.time + k * len; at <= hi; at = e.time + ++k * len)
 				{
-					if ((e.time > lo || (fresh && e.time == lo)) && e.time <= hi) due.Add(new KeyValuePair<float, AnimationEvent>(e.time, e));
-					continue;
-				}
-				for (float k = Mathf.Ceil((lo - e.time) / len); e.time + k * len <= hi; k++)
-				{
-					float at = e.time + k * len;
-					if (at > lo || (fresh && at == lo)) due.Add(new KeyValuePair<float, AnimationEvent>(at, e));
+					if (at > lo || (fresh && at == lo)) due.Add((at, k, i, e));
+					if (!loop) break;
 				}
 			}
-			due.Sort((a, b) => speed < 0f ? b.Key.CompareTo(a.Key) : a.Key.CompareTo(b.Key));
-			foreach (KeyValuePair<float, AnimationEvent> d in due)
+			due.Sort((a, b) => (a.at, a.k, a.i).CompareTo((b.at, b.k, b.i)) * (speed < 0f ? -1 : 1));
+			foreach (var d in due)
 			{
 				if (m_Run != run || !m_Animation) return;
-				m_Animation.Fire(this, d.Value);
+				m_Animation.Fire(this, d.e);
 			}
 			if (ends && m_Run == run) Stop();
 		}
@@ -234,7 +233,7 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return m_States.ToArray().GetEnumerator(); }
 
-		// playAutomatically: the default clip starts when the object first runs, unless a script played or stopped first.
+		// playAutomatically: the default clip starts when the object is first used or updated while active.
 		void Wake()
 		{
 			if (m_Woken || !gameObject.activeInHierarchy) return;
