@@ -167,8 +167,6 @@ namespace UnityEngine
 			return s != null ? s.clip : null;
 		}
 
-		public int GetClipCount() { return m_States.Count; }
-
 		public bool IsPlaying(string name)
 		{
 			Wake();

@@ -34,7 +34,7 @@ namespace UnityEngine
 		/// <summary>True until the clip has played through at its pitch (a loop keeps playing), or while a one-shot sounds.</summary>
 		public bool isPlaying { get { Wake(); return !m_Paused && (m_Playing || m_OneShot > 0f); } }
 
-		/// <summary>Plays from time (0 after a stop or the end); restarts a clip already playing.</summary>
+		/// <summary>Plays from time (0 after a stop or the end, kept after Pause); restarts a clip already playing.</summary>
 		public void Play()
 		{
 			Wake();
@@ -57,8 +57,6 @@ namespace UnityEngine
 			Wake();
 			m_Paused = true;
 		}
-
-		public void UnPause() { m_Paused = false; }
 
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 

@@ -252,7 +252,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
 
 		static readonly bool[,] ignored = new bool[32, 32];
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
@@ -262,8 +261,6 @@ namespace UnityEngine
 			ignored[layer1, layer2] = ignore;
 			ignored[layer2, layer1] = ignore;
 		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored[layer1, layer2]; }
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
 

@@ -98,8 +98,6 @@ namespace UnityEngine
 			set { m_Colors = Array.ConvertAll(value, c => (Color)c); }
 		}
 
-		public int vertexCount { get { return m_Vertices.Length; } }
-
 		public void RecalculateNormals()
 		{
 		}

@@ -25,7 +25,6 @@ namespace UnityEngine
 		string m_Error;
 
 		public string url { get; private set; }
-		public Dictionary<string, string> responseHeaders { get; private set; }
 
 		public WWW(string url) : this(url, (byte[])null, null)
 		{
@@ -38,7 +37,6 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
-			responseHeaders = new Dictionary<string, string>();
 			if (string.IsNullOrEmpty(serverOverride))
 			{
 				m_Error = "Cannot connect to destination host";
@@ -64,7 +62,6 @@ namespace UnityEngine
 				using (HttpResponseMessage response = await client.SendAsync(request, m_Cancel.Token))
 				{
 					m_Bytes = await response.Content.ReadAsByteArrayAsync();
-					foreach (var h in response.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
 					if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
 				}
 			}
@@ -79,7 +76,6 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
 		public string error { get { return m_Done ? m_Error : null; } }
 		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
 		public string text { get { return m_Done ? Encoding.UTF8.GetString(m_Bytes) : ""; } }
