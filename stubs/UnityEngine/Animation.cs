@@ -246,14 +246,11 @@ namespace UnityEngine
 				if (s.enabled && this) s.Step(pDelta);
 		}
 
-		/// <summary>Sends the event by name to the scripts of this object: with the event when the method takes it, else without.</summary>
+		/// <summary>Sends the event by name to the scripts of this object: with the event when the method takes one, else without.</summary>
 		internal void Fire(AnimationState pState, AnimationEvent pEvent)
 		{
 			pEvent.animationState = pState;
-			bool received = false;
-			foreach (MonoBehaviour m in GetComponents<MonoBehaviour>())
-				received |= Engine.Call(m, pEvent.functionName, pEvent, true) || Engine.Call(m, pEvent.functionName);
-			if (!received) Debug.LogError("AnimationEvent '" + pEvent.functionName + "' on animation '" + pState.name + "' has no receiver!");
+			gameObject.SendMessage(pEvent.functionName, pEvent, SendMessageOptions.RequireReceiver);
 		}
 
 		/// <summary>Copies the clips and settings, not the play state.</summary>

@@ -329,9 +329,7 @@ namespace UnityEngine
 
 		static void Send(Collider pTo, Collider pOther)
 		{
-			if (!pTo) return;
-			foreach (MonoBehaviour m in pTo.GetComponents<MonoBehaviour>())
-				Engine.Call(m, "OnTriggerEnter", pOther, true);
+			if (pTo) pTo.gameObject.SendMessage("OnTriggerEnter", pOther, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

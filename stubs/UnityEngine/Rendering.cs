@@ -221,10 +221,6 @@ namespace UnityEngine
 		public static bool visible { get; set; } = true;
 	}
 
-	public sealed class RectTransform : Transform
-	{
-	}
-
 	public class UnityException : Exception
 	{
 		public UnityException(string message) : base(message)
