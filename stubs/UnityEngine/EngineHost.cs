@@ -16,6 +16,9 @@ namespace UnityEngine
 		/// <summary>Setting: the folder of Resources data files (ELDAFEN_RESOURCES; else 002_EldaFen/Resources found upwards).</summary>
 		public static string ResourcesFolder = Environment.GetEnvironmentVariable("ELDAFEN_RESOURCES") ?? FindResources();
 
+		/// <summary>Setting: scheme, host and port (ELDAFEN_SERVER, e.g. http://127.0.0.1:5080) put in every WWW request URL; unset, WWW requests end with an error.</summary>
+		public static string Server = Environment.GetEnvironmentVariable("ELDAFEN_SERVER");
+
 		public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
 		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 

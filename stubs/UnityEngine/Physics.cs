@@ -241,11 +241,9 @@ namespace UnityEngine
 
 	public class Collision
 	{
-		internal Collider m_Collider;
-
-		public Collider collider { get { return m_Collider; } }
-		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-		public GameObject gameObject { get { return m_Collider != null ? m_Collider.gameObject : null; } }
+		public Collider collider { get; internal set; }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
 	}
 
 	public static class Physics

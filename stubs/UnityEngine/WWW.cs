@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW and WWWForm as real HTTP requests on a background task; the stand-in's own WWW.serverOverride (default: environment variable ELDAFEN_SERVER) sends every request to that server.
+// Stand-in for the Unity engine: WWW and WWWForm as real HTTP requests on a background task, sent to the server EngineHost.Server names.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,12 +11,6 @@ namespace UnityEngine
 {
 	public sealed class WWW : CustomYieldInstruction, IDisposable
 	{
-		/// <summary>
-		/// The stand-in's own setting: scheme, host and port (e.g. http://127.0.0.1:5080) that replace those of
-		/// every request URL. Without it no request goes out and each ends with an error.
-		/// </summary>
-		public static string serverOverride = System.Environment.GetEnvironmentVariable("ELDAFEN_SERVER");
-
 		static readonly HttpClient client = new HttpClient();
 
 		readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
@@ -37,20 +31,22 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
-			if (string.IsNullOrEmpty(serverOverride))
+			// The code's fixed host names are replaced by EngineHost.Server; without it nothing goes out.
+			if (string.IsNullOrEmpty(EngineHost.Server))
 			{
 				m_Error = "Cannot connect to destination host";
 				m_Done = true;
 				return;
 			}
-			Task.Run(() => Send(postData, headers));
+			string server = EngineHost.Server;
+			Task.Run(() => Send(server, postData, headers));
 		}
 
-		async Task Send(byte[] pPost, Dictionary<string, string> pHeaders)
+		async Task Send(string pServer, byte[] pPost, Dictionary<string, string> pHeaders)
 		{
 			try
 			{
-				Uri server = new Uri(serverOverride);
+				Uri server = new Uri(pServer);
 				UriBuilder target = new UriBuilder(url) { Scheme = server.Scheme, Host = server.Host, Port = server.Port };
 				HttpRequestMessage request = new HttpRequestMessage(pPost == null ? HttpMethod.Get : HttpMethod.Post, target.Uri);
 				if (pPost != null)
