@@ -109,6 +109,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			Engine.Reset();
+			Physics.Reset();
 			Input.Clear();
 			PlayerPrefs.Reload();
 			Errors.Clear();

@@ -254,6 +254,8 @@ namespace UnityEngine
 		static readonly bool[,] ignored = new bool[32, 32];
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
+		internal static void Reset() { System.Array.Clear(ignored, 0, ignored.Length); }
+
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
 		{
 			ignored[layer1, layer2] = ignore;
