@@ -170,7 +170,7 @@ public class FruitController : MonoBehaviour {
 	//--------------------
 	void OnTriggerEnter(Collider other) {
 		if (fruitState == FruitState.isSlippery && fruitType == Fruit.Banana && GameGlobal.game.state == GameManager.State.Play) {
-			if (other.gameObject.layer == Layers.AI) {
+			if (other.gameObject.layer == GlobalReference.LAYER_PLAYER) {
 				// The peel can trip for only the first 5 of its 7 seconds. For example, 3 s after
 				// landing gives 7 - 3 - 2 = 2 s of slip, and from 5 s on nothing happens.
 				float _time = SLIP_TIME - (Time.time - slipStartTime) - SLIP_TIME_MIN;
@@ -255,12 +255,11 @@ public class FruitController : MonoBehaviour {
 	}
 
 	public void Splat() {
-		// Bonus levels cost health directly. Game levels splat the camera and record the hit. Any
-		// other level type only resets the multiplier in neither branch.
+		// Bonus levels cost health directly. Normal levels splat the camera and record the hit.
 		if (GlobalReference.data.levels.level.type == DataLevel.LevelType.Bonus) {
 			GameGlobal.game.health -= data.damage;
 			GameGlobal.game.multiplier = 1f;
-		} else if (GlobalReference.data.levels.level.type == DataLevel.LevelType.Game) {
+		} else if (GlobalReference.data.levels.level.type == DataLevel.LevelType.Normal) {
 			GameGlobal.audio.PlayClip("Player Splat", "SFX");
 			GameGlobal.game.multiplier = 1f;
 			GameGlobal.camera.Splat(this);
@@ -585,10 +584,10 @@ public class FruitController : MonoBehaviour {
 
 			//what did we hit?
 			switch (_collisionHit.transform.gameObject.layer) {
-			case Layers.AI:
+			case GlobalReference.LAYER_PLAYER:
 				Event_Collide_AI(_collisionHit.transform.gameObject);
 				break;
-			case Layers.Obstacle:
+			case GlobalReference.LAYER_OBSTACLES:
 				Event_Collide_Obstacle(_collisionHit.transform.gameObject);
 				break;
 			}

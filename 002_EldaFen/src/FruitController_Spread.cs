@@ -53,13 +53,13 @@ public class FruitController_Spread : FruitController {
 				if (_isHit) {
 					//what did we hit?
 					switch (_collisionHit.transform.gameObject.layer) {
-					case Layers.AI:
+					case GlobalReference.LAYER_PLAYER:
 						AI _aTarget = _collisionHit.transform.gameObject.GetComponent<AI>();
 						// The AI is hit with the parent fruit, once for each projectile that
 						// connects.
 						_aTarget.Event_Fruit_Hit(this);
 						break;
-					case Layers.Obstacle:
+					case GlobalReference.LAYER_OBSTACLES:
 						break;
 					default:
 						break;

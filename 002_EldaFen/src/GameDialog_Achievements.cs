@@ -109,7 +109,7 @@ public class GameDialog_Achievements : Dialog
 	{
 		base.Opened();
 		particlesBubbles.Play();
-		GameGlobal.audio.PlayClip("Defend", "SFX ALT", 1.3f);
+		GameGlobal.audio.PlayClip("Defend", "SFX ALT", 1f, 1.3f);
 
 		// With fewer than two items there is nothing to scroll, so Close appears at once.
 		if(items.Count > 1)
@@ -149,7 +149,7 @@ public class GameDialog_Achievements : Dialog
 			if(introTime >= introTimeTotal)
 			{
 				Intro_Lerp(1f);
-				GameGlobal.audio.PlayClip("Defend", "SFX ALT", 1.3f);
+				GameGlobal.audio.PlayClip("Defend", "SFX ALT", 1f, 1.3f);
 				particlesBubbles.Play();
 				introIndex++;
 				if(introIndex >= items.Count)

@@ -93,8 +93,8 @@ public class GameManager : MonoBehaviour {
 		
 		if( pPaused && state == GameManager.State.Play && !GlobalReference.global.paused ) {
 			// On tutorial levels the pause dialog is not opened while a tutorial is active.
-			if( GlobalReference.data.levels.level.tutorial == DataLevel.Tutorial.None ||
-				( GlobalReference.data.levels.level.tutorial != DataLevel.Tutorial.None && !GameGlobal.tutorials.active ) ) {
+			if( GlobalReference.data.levels.level.tutorial == DataLevel.LevelTutorial.None ||
+				( GlobalReference.data.levels.level.tutorial != DataLevel.LevelTutorial.None && !GameGlobal.tutorials.active ) ) {
 				GameGlobal.dialogs.Open( GameGlobal.DIALOGS_PAUSE );
 			}
 			

@@ -61,7 +61,7 @@ public class GlobalDialog_Leaderboards : Dialog
 		
 		curDifficulty 	= GlobalReference.data.player.difficulty;
 		curLevelNo		= GlobalReference.data.player.mapLevelIndex[(int)curDifficulty];
-		if(GlobalVariables.lastLeaderboardType == LeaderboardType.Global)
+		if(GlobalVariables.lastLeaderboardType == Leaderboards.GetType.Global)
 		{
 			Load (Leaderboards.GetType.Global);
 		}
@@ -124,11 +124,11 @@ public class GlobalDialog_Leaderboards : Dialog
 		{
 			if(pState == Leaderboards.GetType.Global)
 			{
-				LoadLeaderboardData(LeaderboardType.Global);
+				LoadLeaderboardData(Leaderboards.GetType.Global);
 			}
 			else
 			{
-				LoadLeaderboardData(LeaderboardType.Friends);
+				LoadLeaderboardData(Leaderboards.GetType.Friends);
 			}
 		}
 		
@@ -169,7 +169,7 @@ public class GlobalDialog_Leaderboards : Dialog
 		
 		if (val)
 		{
-			LoadLeaderboardData(LeaderboardType.Global);
+			LoadLeaderboardData(Leaderboards.GetType.Global);
 		}
 		else
 		{
@@ -202,7 +202,7 @@ public class GlobalDialog_Leaderboards : Dialog
 	
 	#region Parse Server
 	
-	private void LoadLeaderboardData(LeaderboardType leaderboardType)
+	private void LoadLeaderboardData(Leaderboards.GetType leaderboardType)
 	{
 		// Remembered so the next Opened reopens this view, and so CreateItems can set the tab
 		// buttons.
@@ -214,7 +214,7 @@ public class GlobalDialog_Leaderboards : Dialog
 			connecting = GlobalReference.dialogs.Open(Global.DIALOGS_CONNECTING) as GlobalDialog_Connecting;
 		}
 
-		if (leaderboardType == LeaderboardType.Global)
+		if (leaderboardType == Leaderboards.GetType.Global)
 		{
 			// The difficulty is sent as its enum member name, through string concatenation.
 			ParseLeaderboardManager.instance.LoadGlobalLeaderboard(this.gameObject, curLevelNo, ""+curDifficulty);
@@ -305,11 +305,11 @@ public class GlobalDialog_Leaderboards : Dialog
 		
 		// The current view's tab is disabled and shown at full scale. The other tab stays enabled
 		// at half scale.
-		buttonGlobal.touch.active	= !(GlobalVariables.lastLeaderboardType == LeaderboardType.Global);
-		buttonGlobal.transform.localScale = GlobalVariables.lastLeaderboardType != LeaderboardType.Global ? new Vector3(0.5f, 0.5f, 1.0f) : Vector3.one;
+		buttonGlobal.touch.active	= !(GlobalVariables.lastLeaderboardType == Leaderboards.GetType.Global);
+		buttonGlobal.transform.localScale = GlobalVariables.lastLeaderboardType != Leaderboards.GetType.Global ? new Vector3(0.5f, 0.5f, 1.0f) : Vector3.one;
 		
-		buttonFriends.touch.active	= !(GlobalVariables.lastLeaderboardType == LeaderboardType.Friends);
-		buttonFriends.transform.localScale = GlobalVariables.lastLeaderboardType != LeaderboardType.Friends ? new Vector3(0.5f, 0.5f, 1.0f) : Vector3.one;
+		buttonFriends.touch.active	= !(GlobalVariables.lastLeaderboardType == Leaderboards.GetType.Friends);
+		buttonFriends.transform.localScale = GlobalVariables.lastLeaderboardType != Leaderboards.GetType.Friends ? new Vector3(0.5f, 0.5f, 1.0f) : Vector3.one;
 	}
 	#endregion
 	//////////////////////////////////////////////

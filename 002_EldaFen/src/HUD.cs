@@ -19,7 +19,7 @@ public class HUD : MonoBehaviour
 	[HideInInspector]
 	public Camera uiCamera;
 
-	private VisualState visualState;
+	private Dialog.State visualState;
 	private UIBounce scoreBounce;
 	private float multiplier		= 1.0f;
 	private float score				= 0.0f;
@@ -69,18 +69,18 @@ public class HUD : MonoBehaviour
 	// public functions
 	public void Open()
 	{
-		if (visualState != VisualState.Open && visualState != VisualState.Opening)
+		if (visualState != Dialog.State.Open && visualState != Dialog.State.Opening)
 		{
-			visualState = VisualState.Opening;
+			visualState = Dialog.State.Opening;
 			GetComponent<Animation>().Play(ANIMATION_OPEN);
             GetComponent<Animation>().Sample();
 		}
 	}
 	public void Close()
 	{
-		if (visualState != VisualState.Closed && visualState != VisualState.Closing)
+		if (visualState != Dialog.State.Closed && visualState != Dialog.State.Closing)
 		{
-			visualState = VisualState.Closing;
+			visualState = Dialog.State.Closing;
 			GetComponent<Animation>().Play(ANIMATION_CLOSE);
 			GetComponent<Animation>().Sample();
 		}
@@ -88,7 +88,7 @@ public class HUD : MonoBehaviour
 	
 	void OnOpened()
 	{
-		visualState = VisualState.Open;
+		visualState = Dialog.State.Open;
 	}
 	
 	void OnClosed()
@@ -99,7 +99,7 @@ public class HUD : MonoBehaviour
 		textScore.gameObject.SetActive(true);
 		textTime.gameObject.SetActive(true);
 
-		visualState = VisualState.Closed;
+		visualState = Dialog.State.Closed;
 	}
 	
 	public void Score_Set(float pScore)

@@ -489,7 +489,7 @@ public class Player : MonoBehaviour
 					}
 					else
 					{
-						if (!(this.inputFruit != null && this.inputFruit.dispencer.ownerType == Dispenser.OwnerType.Player && this.inputFruit.fruitState != FruitController.FruitState.isFalling && this.inputFruit.fruitState != FruitController.FruitState.isSlippery))
+						if (!(this.inputFruit != null && this.inputFruit.dispencer.ownerType == Dispenser.OwnerType.Player && this.inputFruit.fruitState != FruitController.FruitState.Falling && this.inputFruit.fruitState != FruitController.FruitState.isSlippery))
 						{
 							// Anything dropped here is handled as a tap if released over it.
 							this.inputFruit = null;
@@ -613,7 +613,7 @@ public class Player : MonoBehaviour
 			}
 			
 			//Fast drop (if any)
-			if (this.inputDefending == false && this.inputFruit.State == FruitController.FruitState.isFalling && this.inputFruit.dispencer.ownerType == Dispenser.OwnerType.Player)
+			if (this.inputDefending == false && this.inputFruit.State == FruitController.FruitState.Falling && this.inputFruit.dispencer.ownerType == Dispenser.OwnerType.Player)
 			{
 				// Applies only to the player's own falling fruit, and not during a block hold.
 				GameGlobal.hud.ScoreAdd(GlobalReference.data.game.scoreFastDrop.Random(), GameGlobal.game.multiplier, this.inputFruit.transform.position, new Color(0.0f, 0.0f, 0.0f, 0.0f));

@@ -14,7 +14,7 @@ public class Quad : MonoBehaviour
 
 	private void Create()
 	{
-		mf.sharedMesh = AEMeshTool.CreatePlane();
+		mf.sharedMesh = AEMeshTool.CreatePlane(1f, 1f, false);
 		
 		// Each quad gets its own material, so its texture does not spread to other quads.
 		mr.sharedMaterial = new Material( Shader.Find("Anima/Unlit/Transparent/Texture VertexColor") );
