@@ -20,6 +20,7 @@ public class Analytics : MonoBehaviour
 	
 	private const string    EVENT_SECTION           = "SECTION";
 	private const string    EVENT_ACHIEVEMENT       = "ACHIEVEMENT";
+	private const string    EVENT_LEVEL_START       = "LEVEL_START";
 	private const string    EVENT_LEVEL_END         = "LEVEL_END";
 	private const string    EVENT_LEVEL_SUCCESS     = "LEVEL_SUCCESS";
 	
@@ -94,6 +95,8 @@ public class Analytics : MonoBehaviour
 
     public void Track_LevelStart()
     {
+        Flurry("LEVEL_START_" + GlobalReference.data.player.analyticsLevel, null, FlurryEventType.Normal);
+        googleAnalytics.logEvent(platformSettings.name, EVENT_LEVEL_START, GlobalReference.data.player.analyticsLevelShort, GlobalReference.data.player.difficulty.ToString(), 1);
     }
     
     public void Track_LevelEnd(LevelEndType pType)
@@ -140,6 +143,12 @@ public class Analytics : MonoBehaviour
 
     private void Session_End()
     {
+        // Closes the open section's timed event, then the session Session_Start opened.
+        if (section != Section.None)
+        {
+            Flurry("SECTION_" + SECTION_NAMES[(int)section], null, FlurryEventType.TimedEnd);
+        }
+        FlurryAndroid.onEndSession();
     }
 
     public void Flurry(string pEvent, string[,] pParams, FlurryEventType pType)

@@ -88,6 +88,10 @@ namespace EldaFen
 
 		public void RequestPurchaseResponseReceived(string message)
 		{
+			if (purchaseResponseEvent != null) {
+				purchaseResponseEvent(message);
+			}
+			Debug.Log("RequestPurchaseResponse: " + message);
 		}
 		
 		public static event Action<string> responseErrorEvent;
