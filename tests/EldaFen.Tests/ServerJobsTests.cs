@@ -1,0 +1,175 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Threading;
+using System.Threading.Tasks;
+using EldaFen;
+using Parse;
+using UnityEngine;
+using Xunit;
+
+// The server-backed and platform jobs (issue 11), each as its caller calls it, against the game-server stand-in.
+public class ServerJobsTests : IDisposable
+{
+	readonly GameServer server = new GameServer();
+	readonly JM_Config config;
+	readonly List<string> log = new List<string>();
+
+	public ServerJobsTests()
+	{
+		EngineHost.Reset();
+		server.Start();
+		WWW.serverOverride = server.Url;
+		EngineHost.Logged += log.Add;
+		config = new GameObject("config").AddComponent<JM_Config>();
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Logged -= log.Add;
+		EngineHost.Platform = RuntimePlatform.LinuxPlayer;
+		WWW.serverOverride = null;
+		server.Stop();
+	}
+
+	// Runs frames until pDone, for at most 5 s.
+	static void StepUntil(Func<bool> pDone)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!pDone() && clock.ElapsedMilliseconds < 5000)
+		{
+			EngineHost.Step();
+			Thread.Sleep(1);
+		}
+		Assert.True(pDone());
+	}
+
+	// A Parse call's answer, which comes on another thread.
+	static T Answer<T>(Action<Func<T, int>> pCall)
+	{
+		TaskCompletionSource<T> answer = new TaskCompletionSource<T>();
+		pCall(r => { answer.SetResult(r); return 0; });
+		Assert.True(answer.Task.Wait(5000));
+		return answer.Task.Result;
+	}
+
+	[Fact]
+	public void MailingList_IsMadeFromABatch_AndPublished()
+	{
+		server.Profiles["g1"] = new JsonObject { ["developer_id"] = "7", ["name"] = "Ann", ["email"] = "ann@mail.example" };
+		server.Profiles["g2"] = new JsonObject { ["developer_id"] = "7", ["name"] = "Bob", ["email"] = "bob@mail.example" };
+
+		EmailServer.GenerateMailingList(7, 3);
+		StepUntil(() => EmailServer.FinalDistributionEmailsList != null);
+		config.StartCoroutine(EmailServer.DistributePromotionEmailsWithDelay());
+		StepUntil(() => server.Mails.Count == 2 && server.PromotionCodes[3].Count(c => (bool)c["published"]) == 2);
+
+		Assert.Equal(new[] { "ann@mail.example PROMO-3-001", "bob@mail.example PROMO-3-002" }, server.Mails.Select(m => m["to_email"] + " " + m["promotion_code"]));
+		Assert.Equal(config.emailConfig.Subject, server.Mails[0]["subject"]);
+
+		EmailServer.DistributePromotionEmails("{\"name\":\"Cy\"}");
+		Assert.Contains("Wrong JSON data type", log);
+	}
+
+	[Fact]
+	public void GamerProfile_RegistersAndTracksUse_FieldsFromTheAnswer()
+	{
+		config.serverConfig.DeveloperID = 7;
+		Hashtable registered = null, usage = null;
+
+		new GamerProfile("Ann", "ann", "ann@mail.example", "fb1", "ann@fb.example").RegisterOrUpdate(w => { registered = (Hashtable)MiniJSONL.jsonDecode(w.text); return 0; });
+		StepUntil(() => registered != null);
+		GamerProfile profile = new GamerProfile(registered);
+		profile.TrackUsage("plays", 2, w => { usage = (Hashtable)MiniJSONL.jsonDecode(w.text); return 0; });
+		StepUntil(() => usage != null);
+
+		Assert.Equal(new[] { "Ann", "ann@mail.example", JM_Config.GenericUserID, "n/a" }, new[] { profile.Name, profile.Email, profile.GenericID, profile.DeviceIDIOS });
+		Assert.Equal(7, profile.DeveloperID);
+		Assert.Equal(2.0, usage["plays"]);
+	}
+
+	[Fact]
+	public void ParseAccount_SignUpLogInSaveLogOut()
+	{
+		ParseStore.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+		JM_ParseConnector parse = new GameObject("parse").AddComponent<JM_ParseConnector>();
+		DateTime expiry = new DateTime(2030, 1, 1);
+
+		Assert.True(Answer<bool>(c => parse.SignupNewUser(new ParseUser { Username = "ann", Password = "pw", Email = "ann@mail.example" }, c)));
+		Assert.Null(Answer<ParseUser>(c => parse.Login("ann", "wrong", c)));
+		Assert.NotNull(Answer<ParseUser>(c => parse.Login("ann", "pw", c)));
+		Assert.True(Answer<bool>(c => parse.AddUniqueID(c)));
+		Assert.True(Answer<bool>(c => parse.UpdateUser(expiry, c)));
+		Assert.True(Answer<bool>(c => parse.Logout(c)));
+		ParseUser user = Answer<ParseUser>(c => parse.Login("ann", "pw", c));
+		Assert.False(string.IsNullOrEmpty(user.Get<string>("ID")));
+		Assert.Equal(expiry, user.Get<DateTime>("ExpiryDate"));
+
+		PlayerPrefs.SetString("currentInstallation", "inst-1");
+		parse.TrackInstallation();
+		Assert.Equal("inst-1", parse.currentInstallation.ObjectId);
+	}
+
+	[Fact]
+	public void DeviceMessages_RaiseTheirEvents_AndReachTheAndroidPlugin()
+	{
+		List<string> raised = new List<string>();
+		Action<JM_EventType, string> listen = (t, m) => raised.Add(t + " " + m);
+		GameObject social = new GameObject("social");
+		social.AddComponent<JM_SocialManager>();
+
+		JM_Events.pluginsEvent += listen;
+		social.SendMessage("GCMDeviceRegistered", "reg-1", SendMessageOptions.RequireReceiver);
+		social.SendMessage("GCMDeviceUnRegistered", "gone", SendMessageOptions.RequireReceiver);
+		JM_Events.pluginsEvent -= listen;
+		Assert.Equal(new[] { "GCMRegistered reg-1", "GCMUnRegistered gone" }, raised);
+
+		EngineHost.Platform = RuntimePlatform.Android;
+		JM_MobileSocialPlugins.Initialise("project-1", "EldaFen");
+		JM_MobileSocialPlugins.GCM_Register("sender-1");
+		Assert.NotEqual("Real device required to call this function.", JM_MobileSocialPlugins.GetDeviceID());
+	}
+
+	[Fact]
+	public void Store_AnswersUnpaid_UnlessTheTestPays()
+	{
+		new GameObject("JM_StoreKitManager").AddComponent<JM_StoreKitManager>();
+		JM_IAPManager store = new GameObject("store").AddComponent<JM_IAPManager>();
+		EngineHost.Step();
+		List<string> answers = new List<string>();
+		Action<string> purchase = answers.Add;
+		Action<bool> restore = v => answers.Add("restored " + v);
+
+		JM_StoreKitManager.purchaseResponseEvent += purchase;
+		JM_StoreKitManager.restoreTransactionEvent += restore;
+		store.BuyItem(JM_IAPManager.ItemType.UpgradeToFullVersion);
+		store.RestorePurchases();
+		Billing.paid = true;
+		store.BuyItem(JM_IAPManager.ItemType.CoinsSmallPack);
+		Billing.paid = false;
+		JM_StoreKitManager.purchaseResponseEvent -= purchase;
+		JM_StoreKitManager.restoreTransactionEvent -= restore;
+
+		Assert.Equal(new[] { "RESULT_ERROR", "restored False", "RESULT_OK" }, answers);
+	}
+
+	[Fact]
+	public void Quality_IsChosenFromTheAndroidPixelCount()
+	{
+		EngineHost.SetScreen(1920, 1080);
+		QualityManager quality = new GameObject("quality").AddComponent<QualityManager>();
+		quality.defaultQuality = new QualityType { index = 0 };
+		quality.android = new List<QualityAndroid> {
+			new QualityAndroid { pixels = new global::Range(0, 1000000), quality = new QualityType { index = 1 } },
+			new QualityAndroid { pixels = new global::Range(1000000, 4000000), quality = new QualityType { index = 2 } }
+		};
+		EngineHost.Step();
+
+		Assert.Equal(2, QualitySettings.GetQualityLevel());
+		Assert.Contains(log, l => l.StartsWith(">> QUALITY SETTING SET (2) ") && l.EndsWith("2073600px"));
+	}
+}
