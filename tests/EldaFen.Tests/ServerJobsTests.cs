@@ -23,7 +23,7 @@ public class ServerJobsTests : IDisposable
 	{
 		EngineHost.Reset();
 		server.Start();
-		WWW.serverOverride = server.Url;
+		EngineHost.Server = server.Url;
 		EngineHost.Logged += log.Add;
 		config = new GameObject("config").AddComponent<JM_Config>();
 	}
@@ -32,7 +32,7 @@ public class ServerJobsTests : IDisposable
 	{
 		EngineHost.Logged -= log.Add;
 		EngineHost.Platform = RuntimePlatform.LinuxPlayer;
-		WWW.serverOverride = null;
+		EngineHost.Server = null;
 		server.Stop();
 	}
 
@@ -131,7 +131,7 @@ public class ServerJobsTests : IDisposable
 		EngineHost.Platform = RuntimePlatform.Android;
 		JM_MobileSocialPlugins.Initialise("project-1", "EldaFen");
 		JM_MobileSocialPlugins.GCM_Register("sender-1");
-		Assert.NotEqual("Real device required to call this function.", JM_MobileSocialPlugins.GetDeviceID());
+		Assert.EndsWith("SoldeRixSocial.instance.GCM_Register(sender-1)", AndroidJavaObject.calls.Last());
 	}
 
 	[Fact]
