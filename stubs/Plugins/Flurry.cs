@@ -13,6 +13,11 @@ public static class FlurryAndroid
 		Record("onStartSession " + pApiKey);
 	}
 
+	public static void onEndSession()
+	{
+		Record("onEndSession");
+	}
+
 	public static void logEvent(string pEventName, bool pIsTimed)
 	{
 		Record("logEvent " + pEventName + (pIsTimed ? " timed" : ""));
