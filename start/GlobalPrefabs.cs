@@ -29,13 +29,12 @@ namespace Start
 			Global script = Build.Node<Global>("Global");
 			script.startUp = new GameObject[]
 			{
-				MakeData(),
-				MakeAudio(),
-				MakeFonts(),
-				MakeDialogs(),
-				Build.Node<AchievementManager>("Achievements").gameObject,
+				EngineHost.Prefab(MakeData),
+				EngineHost.Prefab(MakeAudio),
+				EngineHost.Prefab(MakeFonts),
+				EngineHost.Prefab(MakeDialogs),
+				EngineHost.Prefab(() => Build.Node<AchievementManager>("Achievements").gameObject),
 			};
-			foreach (GameObject prefab in script.startUp) prefab.transform.SetParent(script.transform, false);
 			return script.gameObject;
 		}
 
@@ -117,7 +116,6 @@ namespace Start
 				Dialog<GlobalDialog_Confirm>(Global.DIALOGS_CONFIRM, false),
 				Dialog<GlobalDialog_TermsAndContition>(MenuScene.DIALOGS_TERMS, false),
 			};
-			foreach (Dialog d in dialogs.dialogs) d.transform.SetParent(dialogs.transform, false);
 			return dialogs.gameObject;
 		}
 
@@ -137,14 +135,21 @@ namespace Start
 			pManager.blocker = blocker;
 		}
 
-		/// <summary>A dialog placeholder named after its dialog name, with its "In" and "Out" clips.</summary>
+		/// <summary>
+		/// A dialog prefab named after its dialog name, with its "In" and "Out" clips, stacked from
+		/// UI_DISTANCE in front of its manager's camera.
+		/// </summary>
 		public static T Dialog<T>(string pName, bool pPause) where T : Dialog
 		{
-			T dialog = Build.Placeholder<T>(pName, null, new Vector3(0f, 0f, Build.UI_DISTANCE));
-			dialog.name = pName;
-			dialog.pause = pPause;
-			Build.DialogClips(dialog.gameObject);
-			return dialog;
+			return EngineHost.Prefab(() =>
+			{
+				T dialog = Build.Placeholder<T>(pName);
+				dialog.name = pName;
+				dialog.pause = pPause;
+				dialog.depth = new Range(Build.UI_DISTANCE, Build.UI_DISTANCE - 10f);
+				Build.DialogClips(dialog.gameObject);
+				return dialog.gameObject;
+			}).GetComponent<T>();
 		}
 	}
 }
