@@ -18,7 +18,7 @@ namespace Start
 		public static void Intro()
 		{
 			GameObject placed = Object.Instantiate(global);
-			placed.name = "Global";
+			placed.name = Global.NAME;
 			GameObject intro = Build.Node("Intro");
 			intro.AddComponent<Intro>();
 			Build.Anim(intro, Build.Clip("Intro", 2f, WrapMode.Once, 2f, "Event_Animation_Complete"));

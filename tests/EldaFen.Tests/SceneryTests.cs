@@ -40,10 +40,10 @@ namespace EldaFen.Tests
 			EngineHost.Scene(() =>
 			{
 				river = Build.Node<texture_animation>("River");
-				river.gameObject.AddComponent<MeshRenderer>();
+				river.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
 				river.scrollSpeedX = 0.5f;
 				boat = Build.Node<boat_texture_animation>("Boat");
-				boat.gameObject.AddComponent<MeshRenderer>();
+				boat.gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
 			});
 			Run(2f);
 			Assert.Equal(new Vector2(Time.time * 0.5f, Time.time * 0.1f), river.GetComponent<Renderer>().material.GetTextureOffset("_MainTex"));

@@ -16,6 +16,8 @@ namespace EldaFen.Tests
 		protected readonly List<string> log = new List<string>();
 		protected readonly string folder = Directory.CreateTempSubdirectory("eldafen").FullName;
 
+		private readonly string prefs = EngineHost.PrefsPath;
+
 		protected TestHost()
 		{
 			EngineHost.PrefsPath = Path.Combine(folder, "test.prefs");
@@ -27,6 +29,7 @@ namespace EldaFen.Tests
 		{
 			EngineHost.Logged -= log.Add;
 			EngineHost.Reset();
+			EngineHost.PrefsPath = prefs;
 			Directory.Delete(folder, true);
 		}
 
