@@ -46,9 +46,11 @@ public class Leaderboards : MonoBehaviour {
     private Action<bool, int> __rank = null;
     
     void Awake () {           
+        GlobalReference.leaderboards = this;
 	}
 	
 	void Update () {
+        GetScores_Update();
     }
 	
 	#region Helpers

@@ -8,6 +8,7 @@ using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
 using EldaFen;
+using Newtonsoft.Json;
 using Parse;
 using UnityEngine;
 using Xunit;
@@ -32,6 +33,7 @@ public class ServerJobsTests : IDisposable
 	{
 		EngineHost.Logged -= log.Add;
 		EngineHost.Platform = RuntimePlatform.LinuxPlayer;
+		EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		EngineHost.Server = null;
 		server.Stop();
 	}
@@ -55,6 +57,89 @@ public class ServerJobsTests : IDisposable
 		pCall(r => { answer.SetResult(r); return 0; });
 		Assert.True(answer.Task.Wait(5000));
 		return answer.Task.Result;
+	}
+
+	// The data object of the Global prefab, its fields read from the game's data file as the scene would hold them.
+	static DataManager Data()
+	{
+		EngineHost.Scene(() => JsonConvert.PopulateObject(File.ReadAllText(Path.Combine(EngineHost.ResourcesFolder, "GameData.json")),
+			new GameObject("_data").AddComponent<DataManager>()));
+		return GlobalReference.data;
+	}
+
+	[Fact]
+	public void Leaderboard_PostsScores_GetsCleanBoards_SwitchesToFacebook()
+	{
+		DataPlayer player = Data().player;
+		Leaderboards boards = new GameObject("_leaderboards").AddComponent<Leaderboards>();
+		player.name = "Ann Lee";
+		server.Scores.Add(new GameServer.Score { board = "Park 1 0", user_id = "fb-2", score = 60, uname = "Bob" });
+		List<bool> posted = new List<bool>();
+		LeaderboardData[] global = null, friends = null;
+
+		boards.PostScore(50, "Park 1 0", posted.Add);
+		StepUntil(() => posted.Count == 1);
+		boards.PostScore(70, "Park 1 0", posted.Add);
+		StepUntil(() => posted.Count == 2);
+		player.Facebook_SetPlayer("fb-1", "Ann Lee");
+		StepUntil(() => !player.facebookSwitchPending);
+		player.name = "Ann";
+		player.Facebook_SetFriends(new Dictionary<string, object> { { "data", new List<object> { new Dictionary<string, object> { { "id", "fb-9" } } } } });
+		boards.GetScores("Park 1 0", Leaderboards.GetType.Global, (ok, d) => global = d);
+		StepUntil(() => global != null);
+		boards.GetScores("Park 1 0", Leaderboards.GetType.Friends, (ok, d) => friends = d);
+		StepUntil(() => friends != null);
+
+		Assert.Equal(new[] { true, true }, posted);
+		Assert.Equal(new[] { "fb-1 70 Ann", "fb-2 60 Bob" }, global.Select(r => r.user_id + " " + r.score + " " + r.uname));
+		Assert.Equal(new[] { "fb-1 70 Ann" }, friends.Select(r => r.user_id + " " + r.score + " " + r.uname));
+	}
+
+	[Fact]
+	public void Leaderboard_FailsWithoutNetwork_AndOnAServerError()
+	{
+		Data();
+		Leaderboards boards = new GameObject("_leaderboards").AddComponent<Leaderboards>();
+		List<bool> answers = new List<bool>();
+
+		EngineHost.Reachability = NetworkReachability.NotReachable;
+		boards.PostScore(10, "Park 1 0", answers.Add);
+		EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		server.Stop();
+		boards.GetScores("Park 1 0", Leaderboards.GetType.Global, (ok, d) => answers.Add(ok));
+		StepUntil(() => answers.Count == 2);
+
+		Assert.Equal(new[] { false, false }, answers);
+	}
+
+	[Fact]
+	public void Analytics_StartsTheSession_AndEachTrackReachesBothRecorders()
+	{
+		Data();
+		GameObject google = EngineHost.Prefab(() => { GameObject g = new GameObject("Google"); g.AddComponent<Google>(); return g; });
+		Analytics analytics = null;
+		FlurryAndroid.Calls.Clear();
+		Google.Events.Clear();
+
+		EngineHost.Scene(() => {
+			analytics = new GameObject("_analytics").AddComponent<Analytics>();
+			analytics.settings = new[] { new AnalyticsPlatfrom { name = "EldaFen", platfrom = Analytics.Platform.Android, flurryKey = "flurry-key" } };
+			analytics.googleAnalyticsPrefab = google.GetComponent<Google>();
+		});
+		analytics.Track_Section(Analytics.Section.Map);
+		analytics.Track_LevelStart();
+		analytics.Track_LevelEnd(Analytics.LevelEndType.Fail);
+		analytics.Track_LevelSucces(1200, 2, 45);
+		analytics.Track_Achievement(DataAchievement.Type.MangoMaster);
+		UnityEngine.Object.Destroy(analytics.gameObject);
+		EngineHost.Step();
+
+		Assert.Equal("onStartSession flurry-key", FlurryAndroid.Calls[0]);
+		Assert.Equal("logEvent SECTION_Map timed", FlurryAndroid.Calls[1]);
+		Assert.Equal(new[] { "endTimedEvent SECTION_Map", "onEndSession" }, FlurryAndroid.Calls.Skip(FlurryAndroid.Calls.Count - 2));
+		Assert.Equal(8, FlurryAndroid.Calls.Count);
+		Assert.Equal(new[] { "SECTION", "LEVEL_START", "LEVEL_END", "LEVEL_SUCCESS_SCORE", "LEVEL_SUCCESS_STARS", "LEVEL_SUCCESS_TIME", "ACHIEVEMENT" },
+			Google.Events.Select(e => e.Split(' ')[1]));
 	}
 
 	[Fact]
