@@ -59,19 +59,15 @@ public class JM_IAPManager : MonoBehaviour
 		
 		// The store answers through JM_StoreKitManager's messages.
 		Billing.init(EldaFen.JM_StoreKitManager.Instance.name, GooglePlayBase64Key);
-		EldaFen.JM_StoreKitManager.purchaseResponseEvent += delegate (string message) { waiting = false; };
-		EldaFen.JM_StoreKitManager.restoreTransactionEvent += delegate (bool val) { waiting = false; };
 	}
 	
 	public void BuyItem(ItemType type)
 	{
-		waiting = true;
 		Billing.purchaseProduct(new string[] { item1, item2, item3, item4 }[(int)type]);
 	}
 
 	public void RestorePurchases()
 	{
-		waiting = true;
 		Billing.restoreTransactions();
 	}
 
