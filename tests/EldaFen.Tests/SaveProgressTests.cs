@@ -6,7 +6,6 @@ using UnityEngine;
 using Xunit;
 
 // One engine per process: test classes that step it must not run side by side.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class SaveProgressTests
 {
