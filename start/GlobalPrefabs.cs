@@ -6,19 +6,35 @@ namespace Start
 	public static class GlobalPrefabs
 	{
 		public static GameObject global;
+		public static GameObject managedResources;
 
 		public static void Register()
 		{
 			global = EngineHost.Prefab(MakeGlobal);
+			managedResources = EngineHost.Prefab(() =>
+			{
+				MyResources resources = Build.Node<MyResources>("ManagedResources");
+				resources.bottleTextures = new Texture[] { new Texture2D(64, 128), new Texture2D(64, 128) };
+				return resources.gameObject;
+			});
 			EngineHost.RegisterPrefab(Global.RESOURCE_PREFAB, global);
 			EngineHost.RegisterScene("scene_intro", Intro);
 		}
 
-		/// <summary>scene_intro: the Global prefab and the splash, which plays by itself.</summary>
+		/// <summary>
+		/// scene_intro: the Global prefab, the objects that native plug-ins talk to by name, the kept
+		/// resources, and the splash, which plays by itself.
+		/// </summary>
 		public static void Intro()
 		{
 			GameObject placed = Object.Instantiate(global);
 			placed.name = Global.NAME;
+			Build.Node<EldaFen.JM_Config>("Config");
+			Build.Node<EldaFen.JM_StoreKitManager>("StoreKit");
+			Build.Node<JM_IAPManager>("IAP");
+			Build.Node<JM_ParseConnector>("Parse");
+			Build.Node<EldaFen.JM_SocialManager>("Social");
+			Build.Node<ResourcesManager>("Resources").ManageResources = managedResources;
 			GameObject intro = Build.Node("Intro");
 			intro.AddComponent<Intro>();
 			Build.Anim(intro, Build.Clip("Intro", 2f, WrapMode.Once, 2f, "Event_Animation_Complete"));
@@ -34,6 +50,9 @@ namespace Start
 				EngineHost.Prefab(MakeFonts),
 				EngineHost.Prefab(MakeDialogs),
 				EngineHost.Prefab(() => Build.Node<AchievementManager>("Achievements").gameObject),
+				EngineHost.Prefab(() => Build.Node<Leaderboards>("Leaderboards").gameObject),
+				EngineHost.Prefab(MakeAnalytics),
+				EngineHost.Prefab(MakeQuality),
 			};
 			return script.gameObject;
 		}
@@ -79,6 +98,31 @@ namespace Start
 			clip.clip = pClip;
 			clip.loop = pLoop;
 			return clip;
+		}
+
+		private static GameObject MakeAnalytics()
+		{
+			Analytics analytics = Build.Node<Analytics>("Analytics");
+			AnalyticsPlatfrom android = new AnalyticsPlatfrom();
+			android.name = "EldaFen";
+			android.platfrom = Analytics.Platform.Android;
+			android.flurryKey = "FLURRY_ANDROID_KEY";
+			analytics.settings = new AnalyticsPlatfrom[] { android };
+			analytics.googleAnalyticsPrefab = EngineHost.Prefab(() => Build.Node<Google>("GoogleAnalytics").gameObject).GetComponent<Google>();
+			return analytics.gameObject;
+		}
+
+		/// <summary>Quality by the screen's pixel count: small screens the fast level, large ones the best.</summary>
+		private static GameObject MakeQuality()
+		{
+			QualityManager quality = Build.Node<QualityManager>("Quality");
+			quality.defaultQuality = new QualityType { index = 3 };
+			quality.android = new System.Collections.Generic.List<QualityAndroid>
+			{
+				new QualityAndroid { pixels = new Range(0f, 1000000f), quality = new QualityType { index = 1 } },
+				new QualityAndroid { pixels = new Range(1000000f, 100000000f), quality = new QualityType { index = 5 } },
+			};
+			return quality.gameObject;
 		}
 
 		private static GameObject MakeFonts()
