@@ -90,10 +90,8 @@ namespace Start
 			GlobalPrefabs.Manager(manager, MapGlobal.EVENT_DIALOGS_OPEN, MapGlobal.EVENT_DIALOGS_CLOSE, 5f);
 			manager.dialogs = dialogs;
 
-			MapAudio audio = Build.Node<MapAudio>("Audio");
-			audio.channels = new AudioChannel[] { GlobalPrefabs.Channel(GlobalAudio.CHANNEL_SFX, audio.transform, 1) };
-			audio.clips = new AudioPlayerClip[0];
-			audio.dropbags = new AudioDropbag[0];
+			// Nothing plays through MapGlobal.audio: no channels or clips.
+			Build.Node<MapAudio>("Audio");
 		}
 
 		/// <summary>A level's place on the path: one step a level from the tutorial, bonus levels raised above it.</summary>

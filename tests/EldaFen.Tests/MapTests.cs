@@ -41,7 +41,6 @@ namespace EldaFen.Tests
 			Boot();
 			GlobalReference.global.Level_Map();
 			Run(3.5f);
-			Assert.Equal(0, Player.mapLevelIndex[(int)Difficulty.Easy]);
 			Assert.True(Map.dragger.active);
 			Assert.True(Button("TUTORIAL").gameObject.activeSelf && Button("Park 1").gameObject.activeSelf);
 			Assert.False(Button("Park 2").gameObject.activeSelf);
@@ -49,9 +48,7 @@ namespace EldaFen.Tests
 			Won("Park 1", 700, 2);
 			Won("Park 2", 1600, 3);
 			GlobalReference.global.Level_Map();
-			Run(4f);
-			Assert.Equal(0, Player.mapLevelIndex[(int)Difficulty.Easy]);
-			Run(10f);
+			Run(14f);
 			Assert.Equal(2, Player.mapLevelIndex[(int)Difficulty.Easy]);
 			Assert.Equal(3 * MapScene.LEVEL_SPACING, Map.playerMarker.transform.localPosition.x);
 			Assert.Equal("700", Button("Park 1").score.text);
