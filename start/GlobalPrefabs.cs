@@ -21,19 +21,11 @@ namespace Start
 			EngineHost.RegisterScene("scene_intro", Intro);
 		}
 
-		/// <summary>
-		/// scene_intro: the Global prefab, the objects that native plug-ins talk to by name, the kept
-		/// resources, and the splash, which plays by itself.
-		/// </summary>
+		/// <summary>scene_intro: the Global prefab, the kept resources, and the splash, which plays by itself.</summary>
 		public static void Intro()
 		{
 			GameObject placed = Object.Instantiate(global);
 			placed.name = Global.NAME;
-			Build.Node<EldaFen.JM_Config>("Config");
-			Build.Node<EldaFen.JM_StoreKitManager>("StoreKit");
-			Build.Node<JM_IAPManager>("IAP");
-			Build.Node<JM_ParseConnector>("Parse");
-			Build.Node<EldaFen.JM_SocialManager>("Social");
 			Build.Node<ResourcesManager>("Resources").ManageResources = managedResources;
 			GameObject intro = Build.Node("Intro");
 			intro.AddComponent<Intro>();
@@ -53,6 +45,11 @@ namespace Start
 				EngineHost.Prefab(() => Build.Node<Leaderboards>("Leaderboards").gameObject),
 				EngineHost.Prefab(MakeAnalytics),
 				EngineHost.Prefab(MakeQuality),
+				EngineHost.Prefab(() => Build.Node<EldaFen.JM_Config>("Config").gameObject),
+				EngineHost.Prefab(() => Build.Node<EldaFen.JM_StoreKitManager>("StoreKit").gameObject),
+				EngineHost.Prefab(() => Build.Node<JM_IAPManager>("IAP").gameObject),
+				EngineHost.Prefab(() => Build.Node<JM_ParseConnector>("Parse").gameObject),
+				EngineHost.Prefab(() => Build.Node<EldaFen.JM_SocialManager>("Social").gameObject),
 			};
 			return script.gameObject;
 		}

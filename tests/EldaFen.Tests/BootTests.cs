@@ -8,13 +8,6 @@ namespace EldaFen.Tests
 	/// <summary>The boot, the loading screen around a scene change, and the intro splash.</summary>
 	public class BootTests : TestHost
 	{
-		private static void Boot()
-		{
-			Start.Boot.Register();
-			EngineHost.Scene(GlobalPrefabs.Intro);
-			EngineHost.Step();
-		}
-
 		[Fact]
 		public void BootStartsTheManagersAndCountsLaunches()
 		{

@@ -14,28 +14,28 @@ using UnityEngine;
 using Xunit;
 
 // The server-backed and platform jobs (issue 11), each as its caller calls it, against the game-server stand-in.
-public class ServerJobsTests : IDisposable
+public class ServerJobsTests : EldaFen.Tests.TestHost
 {
 	readonly GameServer server = new GameServer();
 	readonly JM_Config config;
-	readonly List<string> log = new List<string>();
 
 	public ServerJobsTests()
 	{
-		EngineHost.Reset();
 		server.Start();
 		EngineHost.Server = server.Url;
-		EngineHost.Logged += log.Add;
-		config = new GameObject("config").AddComponent<JM_Config>();
+		FlurryAndroid.Calls.Clear();
+		Google.Events.Clear();
+		Boot();
+		config = JM_Config.instance;
 	}
 
-	public void Dispose()
+	public override void Dispose()
 	{
-		EngineHost.Logged -= log.Add;
 		EngineHost.Platform = RuntimePlatform.LinuxPlayer;
 		EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		EngineHost.Server = null;
 		server.Stop();
+		base.Dispose();
 	}
 
 	// Runs frames until pDone, for at most 5 s.
@@ -59,19 +59,11 @@ public class ServerJobsTests : IDisposable
 		return answer.Task.Result;
 	}
 
-	// The data object of the Global prefab, its fields read from the game's data file as the scene would hold them.
-	static DataManager Data()
-	{
-		EngineHost.Scene(() => JsonConvert.PopulateObject(File.ReadAllText(Path.Combine(EngineHost.ResourcesFolder, "GameData.json")),
-			new GameObject("_data").AddComponent<DataManager>()));
-		return GlobalReference.data;
-	}
-
 	[Fact]
 	public void Leaderboard_PostsScores_GetsCleanBoards_SwitchesToFacebook()
 	{
-		DataPlayer player = Data().player;
-		Leaderboards boards = new GameObject("_leaderboards").AddComponent<Leaderboards>();
+		DataPlayer player = GlobalReference.data.player;
+		Leaderboards boards = GlobalReference.leaderboards;
 		player.name = "Ann Lee";
 		server.Scores.Add(new GameServer.Score { board = "Park 1 0", user_id = "fb-2", score = 60, uname = "Bob" });
 		List<bool> posted = new List<bool>();
@@ -98,8 +90,7 @@ public class ServerJobsTests : IDisposable
 	[Fact]
 	public void Leaderboard_FailsWithoutNetwork_AndOnAServerError()
 	{
-		Data();
-		Leaderboards boards = new GameObject("_leaderboards").AddComponent<Leaderboards>();
+		Leaderboards boards = GlobalReference.leaderboards;
 		List<bool> answers = new List<bool>();
 
 		EngineHost.Reachability = NetworkReachability.NotReachable;
@@ -115,17 +106,7 @@ public class ServerJobsTests : IDisposable
 	[Fact]
 	public void Analytics_StartsTheSession_AndEachTrackReachesBothRecorders()
 	{
-		Data();
-		GameObject google = EngineHost.Prefab(() => { GameObject g = new GameObject("Google"); g.AddComponent<Google>(); return g; });
-		Analytics analytics = null;
-		FlurryAndroid.Calls.Clear();
-		Google.Events.Clear();
-
-		EngineHost.Scene(() => {
-			analytics = new GameObject("_analytics").AddComponent<Analytics>();
-			analytics.settings = new[] { new AnalyticsPlatfrom { name = "EldaFen", platfrom = Analytics.Platform.Android, flurryKey = "flurry-key" } };
-			analytics.googleAnalyticsPrefab = google.GetComponent<Google>();
-		});
+		Analytics analytics = UnityEngine.Object.FindObjectOfType<Analytics>();
 		analytics.Track_Section(Analytics.Section.Map);
 		analytics.Track_LevelStart();
 		analytics.Track_LevelEnd(Analytics.LevelEndType.Fail);
@@ -134,7 +115,7 @@ public class ServerJobsTests : IDisposable
 		UnityEngine.Object.Destroy(analytics.gameObject);
 		EngineHost.Step();
 
-		Assert.Equal("onStartSession flurry-key", FlurryAndroid.Calls[0]);
+		Assert.Equal("onStartSession FLURRY_ANDROID_KEY", FlurryAndroid.Calls[0]);
 		Assert.Equal("logEvent SECTION_Map timed", FlurryAndroid.Calls[1]);
 		Assert.Equal(new[] { "endTimedEvent SECTION_Map", "onEndSession" }, FlurryAndroid.Calls.Skip(FlurryAndroid.Calls.Count - 2));
 		Assert.Equal(8, FlurryAndroid.Calls.Count);
@@ -181,7 +162,7 @@ public class ServerJobsTests : IDisposable
 	public void ParseAccount_SignUpLogInSaveLogOut()
 	{
 		ParseStore.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-		JM_ParseConnector parse = new GameObject("parse").AddComponent<JM_ParseConnector>();
+		JM_ParseConnector parse = UnityEngine.Object.FindObjectOfType<JM_ParseConnector>();
 		DateTime expiry = new DateTime(2030, 1, 1);
 
 		Assert.True(Answer<bool>(c => parse.SignupNewUser(new ParseUser { Username = "ann", Password = "pw", Email = "ann@mail.example" }, c)));
@@ -204,8 +185,7 @@ public class ServerJobsTests : IDisposable
 	{
 		List<string> raised = new List<string>();
 		Action<JM_EventType, string> listen = (t, m) => raised.Add(t + " " + m);
-		GameObject social = new GameObject("social");
-		social.AddComponent<JM_SocialManager>();
+		GameObject social = UnityEngine.Object.FindObjectOfType<JM_SocialManager>().gameObject;
 
 		JM_Events.pluginsEvent += listen;
 		social.SendMessage("GCMDeviceRegistered", "reg-1", SendMessageOptions.RequireReceiver);
@@ -222,9 +202,7 @@ public class ServerJobsTests : IDisposable
 	[Fact]
 	public void Store_AnswersUnpaid_UnlessTheTestPays()
 	{
-		new GameObject("JM_StoreKitManager").AddComponent<JM_StoreKitManager>();
-		JM_IAPManager store = new GameObject("store").AddComponent<JM_IAPManager>();
-		EngineHost.Step();
+		JM_IAPManager store = UnityEngine.Object.FindObjectOfType<JM_IAPManager>();
 		List<string> answers = new List<string>();
 		Action<string> purchase = answers.Add;
 		Action<bool> restore = v => answers.Add("restored " + v);
@@ -245,16 +223,7 @@ public class ServerJobsTests : IDisposable
 	[Fact]
 	public void Quality_IsChosenFromTheAndroidPixelCount()
 	{
-		EngineHost.SetScreen(1920, 1080);
-		QualityManager quality = new GameObject("quality").AddComponent<QualityManager>();
-		quality.defaultQuality = new QualityType { index = 0 };
-		quality.android = new List<QualityAndroid> {
-			new QualityAndroid { pixels = new global::Range(0, 1000000), quality = new QualityType { index = 1 } },
-			new QualityAndroid { pixels = new global::Range(1000000, 4000000), quality = new QualityType { index = 2 } }
-		};
-		EngineHost.Step();
-
-		Assert.Equal(2, QualitySettings.GetQualityLevel());
-		Assert.Contains(log, l => l.StartsWith(">> QUALITY SETTING SET (2) ") && l.EndsWith("2073600px"));
+		Assert.Equal(1, QualitySettings.GetQualityLevel());
+		Assert.Contains(log, l => l.StartsWith(">> QUALITY SETTING SET (1) ") && l.EndsWith("921600px"));
 	}
 }

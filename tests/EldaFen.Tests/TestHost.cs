@@ -34,5 +34,13 @@ namespace EldaFen.Tests
 		}
 
 		protected static void Run(float pSeconds) { EngineHost.Run(pSeconds); }
+
+		/// <summary>The program's boot: every scene and prefab registered, scene_intro loaded, one frame run.</summary>
+		protected static void Boot()
+		{
+			Start.Boot.Register();
+			EngineHost.Scene(Start.GlobalPrefabs.Intro);
+			EngineHost.Step();
+		}
 	}
 }
