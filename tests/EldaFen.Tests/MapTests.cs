@@ -8,13 +8,6 @@ namespace EldaFen.Tests
 	/// <summary>The map (J7) and its VS dialog (J8), reached from the boot through Level_Map.</summary>
 	public class MapTests : TestHost
 	{
-		private static void Boot()
-		{
-			Start.Boot.Register();
-			EngineHost.Scene(GlobalPrefabs.Intro);
-			EngineHost.Step();
-		}
-
 		private static DataPlayer Player { get { return GlobalReference.data.player; } }
 
 		private static Map Map { get { return Object.FindObjectOfType<Map>(); } }
