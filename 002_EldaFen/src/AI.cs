@@ -424,8 +424,8 @@ public class AI : MonoBehaviour
 
 	public void Event_Player_Throw(float pTargetX)
 	{
-		// The dodge roll uses probabilityPickup. Only throws aimed within 4 units lead to a dodge.
-		if (UnityEngine.Random.value < data.probabilityPickup)
+		// Only throws aimed within 4 units lead to a dodge.
+		if (UnityEngine.Random.value < data.probabilityDodge)
 		{
 			if (state != State.dizzy && state != State.slipping && state != State.throwing && state != State.picking)
 			{
