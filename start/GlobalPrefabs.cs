@@ -150,6 +150,9 @@ namespace Start
 			GlobalDialog_Settings settings = Dialog<GlobalDialog_Settings>(Global.DIALOGS_SETTINGS, true);
 			settings.sliderFX.offset = new Vector2(200f, 0f);
 			settings.sliderMusic.offset = new Vector2(200f, 0f);
+			GlobalDialog_TermsAndContition terms = Dialog<GlobalDialog_TermsAndContition>(MenuScene.DIALOGS_TERMS, false);
+			terms.dragger.target = terms.background;
+			terms.dragger.findCamera = true;
 			dialogs.dialogs = new Dialog[]
 			{
 				loading,
@@ -158,7 +161,7 @@ namespace Start
 				Dialog<GlobalDialog_Connecting>(Global.DIALOGS_CONNECTING, false),
 				Dialog<GlobalDialog_Message>(Global.DIALOGS_MESSAGE, false),
 				Dialog<GlobalDialog_Confirm>(Global.DIALOGS_CONFIRM, false),
-				Dialog<GlobalDialog_TermsAndContition>(MenuScene.DIALOGS_TERMS, false),
+				terms,
 			};
 			return dialogs.gameObject;
 		}

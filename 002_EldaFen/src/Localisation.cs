@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The text table, read on first use from Resources/Localisation (KEY, a tab, the English text, one a
-/// line). Every language reads the English text; a missing key gives the key itself.
+/// line), in the language the profile saved. Every language reads the English text; a missing key
+/// gives the key itself.
 /// </summary>
 public class Localisation {
 	
@@ -19,7 +20,7 @@ public class Localisation {
 	
 	
 	private Localisation() {
-		Language = ELanguage.English;
+		Language = (ELanguage)System.Enum.Parse( typeof( ELanguage ), PlayerProfile.Language );
 		
 		TextAsset table = Resources.Load( "Localisation" ) as TextAsset;
 		foreach( string line in table.text.Split( '\n' ) ) {

@@ -29,6 +29,16 @@ public class MenuDialog_Main : Dialog
 	
 	private void CheckForTermsAndConditions()
 	{
+		// Until the terms are accepted, Main gives way to them; their Accept opens Main again.
+		if (!PlayerProfile.TermsAndConditionsAccepted)
+		{
+			__closed += delegate()
+			{
+				GlobalReference.dialogs.Open("Terms");
+			};
+			
+			Close();
+		}
 	}
 	
 	public override void Close()

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Parse;
 using UnityEngine;
@@ -6,7 +7,8 @@ using UnityEngine;
 /// <summary>
 /// The scores of each level and difficulty kept in Parse: the global board and the board of the
 /// player and their Facebook friends, best first. Answers go back by method name to the object
-/// that asked, through ParseLoginManager's main-thread queue.
+/// that asked, through ParseLoginManager's main-thread queue; a board with no scores answers as a
+/// failed load.
 /// </summary>
 public class ParseLeaderboardManager : MonoBehaviour
 {
@@ -83,7 +85,7 @@ public class ParseLeaderboardManager : MonoBehaviour
 		{
 			ParseLoginManager.instance.Answer(() =>
 			{
-				if (pFind.IsFaulted)
+				if (pFind.IsFaulted || !pFind.Result.Any())
 				{
 					ParseLoginManager.Reply(pListener, pMethod + "Failed", null);
 				}
