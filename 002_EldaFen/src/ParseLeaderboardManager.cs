@@ -94,6 +94,6 @@ public class ParseLeaderboardManager : MonoBehaviour
 					ParseLoginManager.Reply(pListener, pMethod, pFind.Result);
 				}
 			});
-		});
+		}, TaskContinuationOptions.ExecuteSynchronously);
 	}
 }

@@ -8,7 +8,8 @@ using UnityEngine;
 /// <summary>
 /// Logs the player in with Facebook, then into Parse as the user of that Facebook id, and reads the
 /// Facebook friends. Each answer is sent by method name to the object that asked; it need not have
-/// a receiver. Parse answers arrive off the main thread, so they wait for the next Update.
+/// a receiver. Parse answers arrive off the main thread, so they wait for the next Update; those of
+/// a finished task are queued at once, so frames never outrun them.
 /// </summary>
 public class ParseLoginManager : MonoBehaviour
 {
@@ -102,8 +103,8 @@ public class ParseLoginManager : MonoBehaviour
 				user.SignUpAsync().ContinueWith((Task pSignUp) =>
 				{
 					Answer(() => Reply(pListener, "OnFacebookLoggedIn", !pSignUp.IsFaulted));
-				});
-			});
+				}, TaskContinuationOptions.ExecuteSynchronously);
+			}, TaskContinuationOptions.ExecuteSynchronously);
 		});
 	}
 
@@ -113,7 +114,7 @@ public class ParseLoginManager : MonoBehaviour
 		ParseUser.LogOutAsync().ContinueWith((Task pLogout) =>
 		{
 			Answer(() => Reply(pListener, "OnFacebookLoggedout", !pLogout.IsFaulted));
-		});
+		}, TaskContinuationOptions.ExecuteSynchronously);
 	}
 
 	//////////////////////////////////////////////
