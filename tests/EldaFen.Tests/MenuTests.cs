@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Parse;
 using Start;
 using UnityEngine;
@@ -15,9 +16,7 @@ namespace EldaFen.Tests
 		private static void Menu(bool pTerms = true)
 		{
 			PlayerProfile.TermsAndConditionsAccepted = pTerms;
-			Start.Boot.Register();
-			EngineHost.Scene(GlobalPrefabs.Intro);
-			EngineHost.Step();
+			Boot();
 			GlobalReference.global.Level_Menu();
 			Run(1f);
 		}
@@ -158,7 +157,7 @@ namespace EldaFen.Tests
 		}
 
 		[Fact]
-		public void LeaderboardsLogInShowRowsSwitchAndLogOut()
+		public async Task LeaderboardsLogInShowRowsSwitchAndLogOut()
 		{
 			ParseStore.FilePath = Path.Combine(folder, "parse.json");
 			FB.Logout();
@@ -178,7 +177,7 @@ namespace EldaFen.Tests
 				entry["facebookID"] = id;
 				entry["Name"] = name;
 				entry["Score"] = score;
-				entry.SaveAsync().Wait();
+				await entry.SaveAsync();
 			}
 			Press("buttonGlobal", 1f);
 			GlobalDialog_Leaderboards_Item[] rows = All<GlobalDialog_Leaderboards_Item>();
