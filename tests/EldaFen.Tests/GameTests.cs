@@ -17,9 +17,7 @@ namespace EldaFen.Tests
 		private static void Play(int pLevel)
 		{
 			Random.seed = 3;
-			Start.Boot.Register();
-			EngineHost.Scene(GlobalPrefabs.Intro);
-			EngineHost.Step();
+			Boot();
 			GlobalReference.global.Level_Game(pLevel);
 			Run(5f);
 		}
@@ -103,8 +101,7 @@ namespace EldaFen.Tests
 			Run(15f);
 			GameGlobal.game.health = GlobalReference.data.levels.difficulty.health;
 			EngineHost.Reset();
-			Start.Boot.Register();
-			EngineHost.Scene(GlobalPrefabs.Intro);
+			Boot();
 			DataPlayerProgression record = GlobalReference.data.player.Progression_FromName("Park 1", Character.Gigi);
 			Assert.Equal(total, record.totalScore);
 			Assert.Equal(1, record.stars);
