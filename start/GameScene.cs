@@ -192,14 +192,14 @@ namespace Start
 
 		/// <summary>
 		/// A fruit on layer 10: its trigger sphere, body, sound, whole and mashed meshes, burst, shadow and the
-		/// splat it leaves on the camera. Grapes and pomegranates burst into seeds, oranges bounce.
+		/// splat it leaves on the camera. Pomegranates burst into seeds, oranges bounce.
 		/// </summary>
 		private static GameObject MakeFruit(Fruit pFruit, GameObject pSplat, FruitController_Spread_Projectile pSeed)
 		{
 			GameObject root = Build.Node(pFruit.ToString());
 			root.layer = GlobalReference.LAYER_FRUIT;
 			FruitController fruit;
-			if (pFruit == Fruit.Grape || pFruit == Fruit.Pomgranate)
+			if (pFruit == Fruit.Pomgranate)
 			{
 				FruitController_Spread spread = root.AddComponent<FruitController_Spread>();
 				spread.projectile = pSeed.gameObject;

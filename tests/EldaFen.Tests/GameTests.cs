@@ -66,14 +66,14 @@ namespace EldaFen.Tests
 			Run(1f);
 			Assert.True(GameGlobal.game.score > 0f);
 
-			// The AI throws: a tap defends a whole fruit in flight (grapes burst into seeds early), one that gets
-			// through splats the screen and is wiped by dragging.
+			// The AI throws: a tap defends a fruit in flight, one that gets through splats the screen and is wiped
+			// by dragging.
 			GameStatistics statistics = GameGlobal.game.statistics;
 			for (int i = 0; i < 1800 && (statistics.defends == 0 || statistics.wipes == 0); i++)
 			{
 				FruitController theirs = Fruit(Dispenser.OwnerType.AI, FruitController.FruitState.isThrown);
 				if (GameGlobal.camera.splatsActive) Commands.Swipe(new Vector3(300f, 300f, 0f), new Vector3(900f, 400f, 0f), 0.5f);
-				else if (statistics.defends == 0 && theirs && !(theirs is FruitController_Spread) && theirs.transform.position.z < 3f) Commands.Tap(Camera.main.WorldToScreenPoint(theirs.transform.position));
+				else if (statistics.defends == 0 && theirs && theirs.transform.position.z < 3f) Commands.Tap(Camera.main.WorldToScreenPoint(theirs.transform.position));
 				else EngineHost.Step();
 			}
 			Assert.Equal(1, statistics.defends);
