@@ -1,5 +1,4 @@
-// The start program's sceneries: the Environments/<Chapter> prefabs Environment.Load puts into scene_game, each with its
-// ground, its music and the first part's scripts that fit it.
+// The start program's sceneries: the Environments/<Chapter> prefabs Environment.Load puts into scene_game, with the first part's scripts.
 using System;
 using UnityEngine;
 
