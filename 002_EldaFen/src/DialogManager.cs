@@ -79,13 +79,17 @@ public class DialogManager : MonoBehaviour
 		pDialog.Close();
 	}
 	
+	/// <summary>
+	/// Looks at every copy under the manager, so a dialog still opening is reached too.
+	/// </summary>
 	public void Close(string pName)
 	{
-		for (int i = open.Count - 1; i >= 0; i--)
+		Dialog[] copies = GetComponentsInChildren<Dialog>(true);
+		for (int i = copies.Length - 1; i >= 0; i--)
 		{
-			if (open[i].name == pName)
+			if (copies[i].name == pName)
 			{
-				Close(open[i]);
+				Close(copies[i]);
 				return;
 			}
 		}
