@@ -49,6 +49,12 @@ namespace Start
 				GlobalPrefabs.Dialog<GameDialog_Fail>(GameGlobal.DIALOGS_FAIL, false),
 				GlobalPrefabs.Dialog<GameDialog_Bonus>(GameGlobal.DIALOGS_BONUS, false),
 				tutorials[0], tutorials[1], tutorials[2],
+				GlobalPrefabs.Dialog<GameDialog_Success>(GameGlobal.DIALOGS_SUCCESS, false, success =>
+				{
+					success.stars = new GameObject[3];
+					for (int i = 0; i < 3; i++) success.stars[i] = Build.Node("star" + (i + 1), success.transform, new Vector3(-120f + i * 120f, 250f, -1f));
+				}),
+				Achievements(),
 			};
 			Scenery.Register();
 			MenuCharacters();
@@ -73,6 +79,25 @@ namespace Start
 					return avatar.gameObject;
 				}));
 			}
+		}
+
+		/// <summary>
+		/// The new trophies: a row of cards, their own prefab, in the list's content, which the dragger
+		/// below them scrolls.
+		/// </summary>
+		private static GameDialog_Achievements Achievements()
+		{
+			GameObject trophy = EngineHost.Prefab(() => Build.Placeholder<GameDialog_Achievements_Item>("Trophy").gameObject);
+			return GlobalPrefabs.Dialog<GameDialog_Achievements>(GameGlobal.DIALOGS_ACHIEVEMENTS, false, achievements =>
+			{
+				achievements.listItemSource = trophy;
+				achievements.listContent = Build.Node("listContent", achievements.transform).transform;
+				achievements.list = Build.Node<InputColliderTouchDragger>("list", achievements.transform, new Vector3(0f, -250f, 0f));
+				achievements.list.target = achievements.listContent.gameObject;
+				achievements.list.findCamera = true;
+				achievements.list.clampX = true;
+				achievements.list.rangeX = new Range();
+			});
 		}
 
 		/// <summary>

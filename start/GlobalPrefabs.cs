@@ -181,13 +181,15 @@ namespace Start
 
 		/// <summary>
 		/// A dialog prefab named after its dialog name, with its "In" and "Out" clips, stacked from
-		/// UI_DISTANCE in front of its manager's camera.
+		/// UI_DISTANCE in front of its manager's camera; pSet makes what the placeholder must not fill.
 		/// </summary>
-		public static T Dialog<T>(string pName, bool pPause) where T : Dialog
+		public static T Dialog<T>(string pName, bool pPause, System.Action<T> pSet = null) where T : Dialog
 		{
 			return EngineHost.Prefab(() =>
 			{
-				T dialog = Build.Placeholder<T>(pName);
+				T dialog = Build.Node<T>(pName);
+				if (pSet != null) pSet(dialog);
+				Build.Fill(dialog);
 				dialog.name = pName;
 				dialog.pause = pPause;
 				dialog.depth = new Range(Build.UI_DISTANCE, Build.UI_DISTANCE - 10f);

@@ -247,6 +247,9 @@ public class GameManager : MonoBehaviour {
 				current.Copy( progressionCurrent );
 			}
 			
+			// The round's last streak counts towards the best before the checks read it.
+			statistics.Complete();
+			
 			// Runs before Save so unlocked characters are written in the same save.
 			Achievements_Check();
 			
