@@ -108,11 +108,15 @@ public class Dispenser : MonoBehaviour
 	//	Control
 	//////////////////////////////////////////////
 
+	/// <summary>
+	/// Also dispenses again: the tutorial pauses dispensing on its swipe step and resumes it here.
+	/// </summary>
 	public void Begin()
 	{
 		if (ground == null)
 			ground = new GroundRange(data.range, data.depth, GlobalReference.data.levels.level.groundHeight, slots.Length, GameGlobal.environment.container.ground);
 
+		dispensing = true;
 		active = true;
 	}
 

@@ -227,6 +227,8 @@ namespace EldaFen.Tests
 			Assert.False(GameGlobal.tutorials.active);
 			Assert.True(ai.enabled);
 			Assert.Equal(GameManager.State.Play, GameGlobal.game.state);
+			RunUntil(() => Fruit(Dispenser.OwnerType.Player, FruitController.FruitState.isReadyToPickUp), 5f);
+			Assert.NotNull(Fruit(Dispenser.OwnerType.Player, FruitController.FruitState.isReadyToPickUp));
 			Assert.Empty(EngineHost.Errors);
 
 			// Seen and saved: the next OK goes to the map.
