@@ -61,7 +61,7 @@ namespace Start
 			EngineHost.RegisterScene("scene_game", Game);
 		}
 
-		// Until the map's MenuCharacters is on main: the Characters/Menu/<Character> the Fail dialog shows.
+		// Until the map's MenuCharacters is on main: the Characters/Menu/<Character> the Fail and Success dialogs show.
 		private static void MenuCharacters()
 		{
 			foreach (Character character in System.Enum.GetValues(typeof(Character)))
