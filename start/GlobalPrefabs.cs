@@ -147,6 +147,9 @@ namespace Start
 			GlobalDialog_Settings settings = Dialog<GlobalDialog_Settings>(Global.DIALOGS_SETTINGS, true);
 			settings.sliderFX.offset = new Vector2(200f, 0f);
 			settings.sliderMusic.offset = new Vector2(200f, 0f);
+			GlobalDialog_TermsAndContition terms = Dialog<GlobalDialog_TermsAndContition>(MenuScene.DIALOGS_TERMS, false);
+			terms.dragger.target = terms.background;
+			terms.dragger.findCamera = true;
 			dialogs.dialogs = new Dialog[]
 			{
 				loading,
@@ -155,7 +158,7 @@ namespace Start
 				Dialog<GlobalDialog_Connecting>(Global.DIALOGS_CONNECTING, false),
 				Dialog<GlobalDialog_Message>(Global.DIALOGS_MESSAGE, false),
 				Dialog<GlobalDialog_Confirm>(Global.DIALOGS_CONFIRM, false),
-				Dialog<GlobalDialog_TermsAndContition>(MenuScene.DIALOGS_TERMS, false),
+				terms,
 			};
 			return dialogs.gameObject;
 		}
@@ -178,13 +181,15 @@ namespace Start
 
 		/// <summary>
 		/// A dialog prefab named after its dialog name, with its "In" and "Out" clips, stacked from
-		/// UI_DISTANCE in front of its manager's camera.
+		/// UI_DISTANCE in front of its manager's camera; pSet makes what the placeholder must not fill.
 		/// </summary>
-		public static T Dialog<T>(string pName, bool pPause) where T : Dialog
+		public static T Dialog<T>(string pName, bool pPause, System.Action<T> pSet = null) where T : Dialog
 		{
 			return EngineHost.Prefab(() =>
 			{
-				T dialog = Build.Placeholder<T>(pName);
+				T dialog = Build.Node<T>(pName);
+				if (pSet != null) pSet(dialog);
+				Build.Fill(dialog);
 				dialog.name = pName;
 				dialog.pause = pPause;
 				dialog.depth = new Range(Build.UI_DISTANCE, Build.UI_DISTANCE - 10f);
