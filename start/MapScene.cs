@@ -18,7 +18,7 @@ namespace Start
 		{
 			MenuCharacters.Register();
 			buttonSource = EngineHost.Prefab(MakeButton).GetComponent<MapButton>();
-			dialogs = new Dialog[] { MakeVS(), MakeLeaderboards() };
+			dialogs = new Dialog[] { MakeVS(), MenuScene.LeaderboardsDialog() };
 			EngineHost.RegisterScene("scene_map", Map);
 		}
 
@@ -157,18 +157,6 @@ namespace Start
 				slots[i] = Build.Node("slotAI_" + (pCount - 1) + " " + i, pDialog, new Vector3(150f + i * 120f, -150f, 0f)).transform;
 			}
 			return slots;
-		}
-
-		// Until the menu scene's Leaderboards dialog is on main: a blank one under the same name.
-		private static Dialog MakeLeaderboards()
-		{
-			return EngineHost.Prefab(() =>
-			{
-				GlobalDialog_Leaderboards board = GlobalPrefabs.Dialog<GlobalDialog_Leaderboards>("Leaderboards", true);
-				board.dragger.target = board.itemRoot;
-				board.dragger.findCamera = true;
-				return board.gameObject;
-			}).GetComponent<Dialog>();
 		}
 	}
 }

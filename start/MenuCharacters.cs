@@ -1,4 +1,4 @@
-// The start program's menu characters: the Characters/Menu/<Character> prefabs the VS and Fail dialogs show.
+// The start program's menu characters: the Characters/Menu/<Character> prefabs the VS, Fail and Success dialogs show.
 using UnityEngine;
 
 namespace Start

@@ -90,14 +90,10 @@ namespace EldaFen.Tests
 			Assert.Equal("1600", VS.textScore.text);
 			Assert.Equal(3, VS.stars.Count(s => s.activeSelf));
 			Commands.Press("VS/buttonLeaderboards");
-			Run(0.5f);
+			Run(1f);
 			Assert.NotNull(MapGlobal.dialogs.GetComponentInChildren<GlobalDialog_Leaderboards>());
-			// The Parse answers come on other threads: wait for the login to end.
-			for (int i = 0; i < 100 && Object.FindObjectOfType<GlobalDialog_Connecting>() != null; i++)
-			{
-				EngineHost.Step();
-				System.Threading.Thread.Sleep(20);
-			}
+			Commands.Press("Message/buttonClose");
+			Run(0.5f);
 			Commands.Press("Leaderboards/buttonClose");
 			Run(0.5f);
 			Commands.Press("VS/buttonOkay");
