@@ -59,7 +59,7 @@ public class MainMenuManager : MenuManager {
 	//-------------------------------------------------------------------------	
 	protected override void ActivateBox(LeanTweenType tweenType){
 
-		// Resolves activeObject only. Unlike the in-game manager, it does not call SetActive.
+		// Puts the box back on the canvas that DeactivateBoxes took it off; its active state is kept.
 		activeObject = GetActiveObject (curMenuType);
 
 		// Unity's bool conversion also treats a destroyed object as missing.
@@ -67,6 +67,7 @@ public class MainMenuManager : MenuManager {
 			Debug.Log(curMenuType + " menu type doesn't exist");				
 			return;
 		}
+		activeObject.transform.SetParent (transform);
 					
 	}
 	

@@ -102,8 +102,15 @@ public class MenuManager : MonoBehaviour {
 		gameObject.SetActive(false);
 	}
 	
+	/// <summary>
+	/// Shows the box of the current type and puts the others away, with the quad behind them when
+	/// bShowBackground is set.
+	/// </summary>
 	public virtual void ActivateCanvas(bool bShowBackground = true)
 	{
+		QuadTopLayer.enabled = bShowBackground;
+		DeactivateBoxes();
+		ActivateBox(openingTweenType);
 	}
 	
 	public virtual void DestroyBox(Vector2 endPos)

@@ -39,7 +39,9 @@ public class UI_Button : FontSelector {
 		}
 		
 		if (btnMain != null) {			
-			btnMain.onClick.AddListener (()=>onClicked() );
+			// AddEventListener runs this too: onClicked is added once.
+			btnMain.onClick.RemoveListener (onClicked);
+			btnMain.onClick.AddListener (onClicked);
 		} else {
 			Debug.Log ("No Button component existed yet in the game object : " + name);
 		}
@@ -94,6 +96,7 @@ public class UI_Button : FontSelector {
 		if(!bCanClick)
 			return;
 
+		listener.SendMessage (message);
 	}
 	protected virtual void onSelectionChanged(){
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: colliders as world-space geometry (box, sphere, upright capsule), ray and sphere casts, trigger enter; no rigid-body simulation.
+// Stand-in for the Unity engine: colliders as world-space geometry (box, sphere, upright capsule), ray and sphere casts, trigger and collision enter; a rigid body only falls.
 using System;
 using System.Collections.Generic;
 
@@ -205,6 +205,16 @@ namespace UnityEngine
 		public bool isKinematic;
 		public bool freezeRotation;
 		public bool useGravity = true;
+
+		Vector3 m_Velocity;
+
+		/// <summary>A body that physics drives falls with gravity (no contact response: what it lands on has to stop it).</summary>
+		internal override void EngineUpdate(float pDelta)
+		{
+			if (isKinematic || !useGravity) { m_Velocity = Vector3.zero; return; }
+			m_Velocity += Physics.gravity * pDelta;
+			transform.position += m_Velocity * pDelta;
+		}
 	}
 
 	public struct RaycastHit
@@ -250,6 +260,8 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+
+		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		static readonly bool[,] ignored = new bool[32, 32];
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
@@ -302,7 +314,10 @@ namespace UnityEngine
 			return false;
 		}
 
-		/// <summary>Called by the engine once a frame after FixedUpdate: OnTriggerEnter to both objects when a trigger starts to overlap.</summary>
+		/// <summary>
+		/// Called by the engine once a frame after FixedUpdate: OnTriggerEnter to both objects when a trigger starts to
+		/// overlap, OnCollisionEnter when two solid colliders start to touch and one of them has a body physics drives.
+		/// </summary>
 		internal static void EngineStep()
 		{
 			List<Collider> live = new List<Collider>();
@@ -314,7 +329,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < live.Count; j++)
 				{
 					Collider a = live[i], b = live[j];
-					if ((!a.isTrigger && !b.isTrigger) || a.gameObject == b.gameObject || ignored[a.gameObject.layer, b.gameObject.layer]) continue;
+					if ((!a.isTrigger && !b.isTrigger && !Driven(a) && !Driven(b)) || a.gameObject == b.gameObject || ignored[a.gameObject.layer, b.gameObject.layer]) continue;
 					if (!Overlap(a, b)) continue;
 					now.Add((a, b));
 					if (!touching.Contains((a, b)) && !touching.Contains((b, a))) entered.Add((a, b));
@@ -327,9 +342,17 @@ namespace UnityEngine
 			}
 		}
 
+		static bool Driven(Collider c)
+		{
+			Rigidbody r = c.attachedRigidbody;
+			return r != null && !r.isKinematic;
+		}
+
 		static void Send(Collider pTo, Collider pOther)
 		{
-			if (pTo) pTo.gameObject.SendMessage("OnTriggerEnter", pOther, SendMessageOptions.DontRequireReceiver);
+			if (!pTo) return;
+			if (pTo.isTrigger || pOther.isTrigger) pTo.gameObject.SendMessage("OnTriggerEnter", pOther, SendMessageOptions.DontRequireReceiver);
+			else pTo.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = pOther }, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

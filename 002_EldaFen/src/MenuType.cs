@@ -1,0 +1,9 @@
+/// <summary>
+/// The boxes MainMenuManager can show.
+/// </summary>
+public enum MenuType
+{
+	MainMenu,
+	NewsDetailsMenu,
+	FavouritesMenu
+}
