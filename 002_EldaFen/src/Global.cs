@@ -103,6 +103,7 @@ public class Global : MonoBehaviour
 			
 	public void	OnDestroy()
 	{
+		Events_Clear();
 	}
 		
 	//////////////////////////////////////////////

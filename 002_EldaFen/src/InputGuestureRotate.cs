@@ -96,6 +96,7 @@ public class InputGuestureRotate : InputGuesture {
 		// In radians, from Atan2. Example: fingers at (0,0) and (2,0) give centre (1,0) and an
 		// angle of pi for finger 0.
 		angleCurrent = Mathf.Atan2(positionsCurrent[0].y - center.y, positionsCurrent[0].x - center.x);
-		angleDelta = Mathf.DeltaAngle(anglePrevious, angleCurrent);
+		// DeltaAngle wraps in degrees: the radians are converted there and back.
+		angleDelta = Mathf.DeltaAngle(anglePrevious * Mathf.Rad2Deg, angleCurrent * Mathf.Rad2Deg) * Mathf.Deg2Rad;
 	}
 }
