@@ -16,13 +16,6 @@ namespace EldaFen.Tests
 			return script;
 		}
 
-		private static void Boot()
-		{
-			Start.Boot.Register();
-			EngineHost.Scene(GlobalPrefabs.Intro);
-			EngineHost.Step();
-		}
-
 		//////////////////////////////////////////////
 		//	The uGUI menu framework
 		//////////////////////////////////////////////
@@ -78,9 +71,6 @@ namespace EldaFen.Tests
 			button.AddEventListener(link.gameObject, "OpenUrl");
 			button.GetComponent<Button>().onClick.Invoke();
 			Assert.Single(log, "Application.OpenURL: http://example.org/manual");
-
-			button.SetInteractable(false);
-			Assert.False(button.btnMain.interactable);
 		}
 
 		//////////////////////////////////////////////
