@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Start;
 using UnityEngine;
 using UnityEngine.UI;
@@ -244,6 +245,54 @@ namespace EldaFen.Tests
 			Assert.Equal(1, GlobalReference.data.levels.levelIndex);
 			Assert.Single(Object.FindObjectsOfType(typeof(Global)));
 			Assert.True(GlobalReference.loading == null);
+		}
+
+		/// <summary>The level played until one of the player's fruit of that kind lies ready in its slot.</summary>
+		private static T Ready<T>(int pLevel) where T : FruitController
+		{
+			Random.seed = 3;
+			Boot();
+			GlobalReference.global.Level_Game(pLevel);
+			Run(5f);
+			T fruit = null;
+			for (int i = 0; i < 600 && fruit == null; i++)
+			{
+				EngineHost.Step();
+				fruit = Object.FindObjectsOfType(typeof(T)).Cast<T>().FirstOrDefault(f => f.dispencer.ownerType == Dispenser.OwnerType.Player && f.IsFruitReadyToPickUp());
+			}
+			return fruit;
+		}
+
+		[Fact]
+		public void PomegranateBurstsIntoSeedsThatHitOnTheirOwn()
+		{
+			FruitController_Spread fruit = Ready<FruitController_Spread>(2);
+			fruit.Throw_Player(Object.FindObjectOfType<AI>().transform.position, 0.2f);
+			for (int i = 0; i < 30 && fruit.fruitObj.gameObject.activeSelf; i++) EngineHost.Step();
+			Assert.Equal(3, fruit.GetComponentsInChildren<FruitController_Spread_Projectile>().Length);
+			EngineHost.Step();
+			Assert.Empty(fruit.GetComponentsInChildren<FruitController_Spread_Projectile>());
+			Assert.Equal(3, GameGlobal.game.statistics.aiFruitDamagedWith.Count(f => f == Fruit.Pomgranate));
+			Assert.Empty(EngineHost.Errors);
+		}
+
+		[Fact]
+		public void OrangeHopsAsideWhereItLands()
+		{
+			FruitController_Bounce fruit = Ready<FruitController_Bounce>(1);
+			fruit.Throw_Player(Object.FindObjectOfType<AI>().transform.position + new Vector3(5f, 0f, 0f), 0.2f);
+			List<Vector3> path = new List<Vector3>();
+			for (int i = 0; i < 60 && fruit.fruitState == FruitController.FruitState.isThrown; i++)
+			{
+				EngineHost.Step();
+				path.Add(fruit.transform.position);
+			}
+			// The arc ends early; from there the hop goes sideways only, up and down again.
+			Vector3 landed = path.Last(), arcEnd = path.First(p => p.z == landed.z);
+			Assert.InRange(Mathf.Abs(landed.x - arcEnd.x), 1f, 3f);
+			Assert.Contains(path, p => p.z == landed.z && p.y > arcEnd.y + 0.5f);
+			Assert.Equal(FruitController.FruitState.isDamaged, fruit.fruitState);
+			Assert.Empty(EngineHost.Errors);
 		}
 
 		//////////////////////////////////////////////
