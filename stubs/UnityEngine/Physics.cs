@@ -209,9 +209,9 @@ namespace UnityEngine
 		Vector3 m_Velocity;
 
 		/// <summary>A body that physics drives falls with gravity (no contact response: what it lands on has to stop it).</summary>
-		internal override void EngineUpdate(float pDelta)
+		internal void Fall(float pDelta)
 		{
-			if (isKinematic || !useGravity) { m_Velocity = Vector3.zero; return; }
+			if (isKinematic || !useGravity || !gameObject.activeInHierarchy) { m_Velocity = Vector3.zero; return; }
 			m_Velocity += Physics.gravity * pDelta;
 			transform.position += m_Velocity * pDelta;
 		}
@@ -315,11 +315,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Called by the engine once a frame after FixedUpdate: OnTriggerEnter to both objects when a trigger starts to
-		/// overlap, OnCollisionEnter when two solid colliders start to touch and one of them has a body physics drives.
+		/// Called by the engine once a frame after FixedUpdate: the bodies fall, then OnTriggerEnter to both objects when a
+		/// trigger starts to overlap, OnCollisionEnter when two solid colliders start to touch and one has a falling body.
 		/// </summary>
 		internal static void EngineStep()
 		{
+			foreach (Rigidbody r in Engine.Live<Rigidbody>()) r.Fall(Time.deltaTime);
 			List<Collider> live = new List<Collider>();
 			foreach (Collider c in Engine.Live<Collider>())
 				if (c.Live) live.Add(c);
