@@ -57,28 +57,7 @@ namespace Start
 				Achievements(),
 			};
 			Scenery.Register();
-			MenuCharacters();
 			EngineHost.RegisterScene("scene_game", Game);
-		}
-
-		// Until the map's MenuCharacters is on main: the Characters/Menu/<Character> the Fail and Success dialogs show.
-		private static void MenuCharacters()
-		{
-			foreach (Character character in System.Enum.GetValues(typeof(Character)))
-			{
-				if (character == Character.none) continue;
-				EngineHost.RegisterPrefab(GameDialog_Fail.CHARACTER_PATH + character, EngineHost.Prefab(() =>
-				{
-					AvatarMenu avatar = Build.Node<AvatarMenu>(character.ToString());
-					avatar.valmeniaBottle = Build.Node("Bottle", avatar.transform);
-					Build.Anim(avatar.gameObject, null,
-						Build.Clip(AvatarMenu.ANIMATION_LOSE, 1.5f, WrapMode.Once, 1.5f, "Event_Lose_Complete"),
-						Build.Clip(AvatarMenu.ANIMATION_LOSE_IDLE, 1f, WrapMode.Loop),
-						Build.Clip(AvatarMenu.ANIMATION_WIN, 1.5f, WrapMode.Once, 1.5f, "Event_Win_Complete"),
-						Build.Clip(AvatarMenu.ANIMATION_WIN_IDLE, 1f, WrapMode.Loop));
-					return avatar.gameObject;
-				}));
-			}
 		}
 
 		/// <summary>

@@ -9,7 +9,8 @@ using Xunit;
 namespace EldaFen.Tests
 {
 	/// <summary>
-	/// Each test starts from an empty engine with its own prefs file, and collects the log lines.
+	/// Each test starts from an empty engine with its own prefs and Parse files, logged out, with the
+	/// same random numbers, and collects the log lines.
 	/// </summary>
 	public abstract class TestHost : IDisposable
 	{
@@ -23,6 +24,12 @@ namespace EldaFen.Tests
 			EngineHost.PrefsPath = Path.Combine(folder, "test.prefs");
 			EngineHost.Reset();
 			EngineHost.Logged += log.Add;
+			InputManager.Flush(InputManager.InputScope.Global);
+			Parse.ParseStore.FilePath = Path.Combine(folder, "parse.json");
+			Parse.ParseUser.LogOutAsync().Wait();
+			FB.Logout();
+			Localisation.instance.Language = ELanguage.English;
+			UnityEngine.Random.seed = 1;
 		}
 
 		public virtual void Dispose()
