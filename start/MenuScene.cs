@@ -48,7 +48,7 @@ namespace Start
 		/// </summary>
 		private static MenuDialog_CharacterSelect CharacterSelect()
 		{
-			return Dialog<MenuDialog_CharacterSelect>("Character Select", select =>
+			return GlobalPrefabs.Dialog<MenuDialog_CharacterSelect>("Character Select", false, select =>
 			{
 				select.spinFriction = 5f;
 				select.spinThreshold = 10f;
@@ -80,7 +80,7 @@ namespace Start
 				script.deactivated = Color.gray;
 				return script.gameObject;
 			});
-			return Dialog<MenuDialog_Achievements>("Achievements", achievements => achievements.itemSource = item);
+			return GlobalPrefabs.Dialog<MenuDialog_Achievements>("Achievements", false, achievements => achievements.itemSource = item);
 		}
 
 		/// <summary>
@@ -95,28 +95,12 @@ namespace Start
 				Build.Node<NGUILabel>("you", row.selected.transform).text = "YOU";
 				return row.gameObject;
 			});
-			GlobalDialog_Leaderboards dialog = Dialog<GlobalDialog_Leaderboards>("Leaderboards", leaderboards => leaderboards.itemSource = item);
+			GlobalDialog_Leaderboards dialog = GlobalPrefabs.Dialog<GlobalDialog_Leaderboards>("Leaderboards", false, leaderboards => leaderboards.itemSource = item);
 			dialog.dragger.target = dialog.itemRoot;
 			dialog.dragger.findCamera = true;
 			dialog.dragger.clampY = true;
 			dialog.dragger.rangeY = new Range();
 			return dialog;
-		}
-
-		/// <summary>A dialog prefab as GlobalPrefabs.Dialog makes it, not pausing, with what pSet makes before the placeholder fills the rest.</summary>
-		private static T Dialog<T>(string pName, Action<T> pSet) where T : Dialog
-		{
-			return EngineHost.Prefab(() =>
-			{
-				T dialog = Build.Node<T>(pName);
-				pSet(dialog);
-				Build.Fill(dialog);
-				dialog.name = pName;
-				dialog.pause = false;
-				dialog.depth = new Range(Build.UI_DISTANCE, Build.UI_DISTANCE - 10f);
-				Build.DialogClips(dialog.gameObject);
-				return dialog.gameObject;
-			}).GetComponent<T>();
 		}
 	}
 }
