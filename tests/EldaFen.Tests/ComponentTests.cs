@@ -272,7 +272,7 @@ namespace EldaFen.Tests
 			Assert.Equal(3, fruit.GetComponentsInChildren<FruitController_Spread_Projectile>().Length);
 			EngineHost.Step();
 			Assert.Empty(fruit.GetComponentsInChildren<FruitController_Spread_Projectile>());
-			Assert.Equal(3, GameGlobal.game.statistics.aiFruitDamagedWith.Count(f => f == Fruit.Pomgranate));
+			Assert.Equal(3, GameGlobal.game.statistics.aiFruitDamagedWith.Count(f => f == global::Fruit.Pomgranate));
 			Assert.Empty(EngineHost.Errors);
 		}
 

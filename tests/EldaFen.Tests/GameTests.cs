@@ -22,26 +22,6 @@ namespace EldaFen.Tests
 			Run(5f);
 		}
 
-		private static void RunUntil(Func<bool> pDone, float pSeconds)
-		{
-			for (float t = 0f; t < pSeconds && !pDone(); t += EngineHost.FrameTime) EngineHost.Step();
-		}
-
-		private static FruitController Fruit(Dispenser.OwnerType pOwner, FruitController.FruitState pState)
-		{
-			return Object.FindObjectsOfType(typeof(FruitController)).Cast<FruitController>().FirstOrDefault(f => f.dispencer.ownerType == pOwner && f.fruitState == pState);
-		}
-
-		/// <summary>A swipe up from the fruit on the screen, the way a player aims at a point of the field.</summary>
-		private static void Swipe(FruitController pFruit, Vector3 pTarget)
-		{
-			Camera camera = Camera.main;
-			Vector3 from = camera.WorldToScreenPoint(pFruit.transform.position);
-			Ray ray = camera.ScreenPointToRay(from);
-			Vector3 to = camera.WorldToScreenPoint(ray.GetPoint(-ray.origin.y / ray.direction.y) + (pTarget - pFruit.transform.position) * 0.1f);
-			Commands.Swipe(new Vector3(from.x, from.y, 0f), new Vector3(to.x, to.y, 0f), 0.2f);
-		}
-
 		private static GameManager.State State { get { return GameGlobal.game.state; } }
 
 		[Fact]

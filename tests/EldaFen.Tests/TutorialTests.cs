@@ -15,34 +15,14 @@ namespace EldaFen.Tests
 	/// <summary>The tutorial, the Success dialog at the end of a won round, and the achievements it shows.</summary>
 	public class TutorialTests : TestHost
 	{
-		private static void RunUntil(Func<bool> pDone, float pSeconds)
-		{
-			for (float t = 0f; t < pSeconds && !pDone(); t += EngineHost.FrameTime) EngineHost.Step();
-		}
-
 		private static T Find<T>() where T : Object
 		{
 			return (T)Object.FindObjectOfType(typeof(T));
 		}
 
-		private static FruitController Fruit(Dispenser.OwnerType pOwner, FruitController.FruitState pState)
-		{
-			return Object.FindObjectsOfType(typeof(FruitController)).Cast<FruitController>().FirstOrDefault(f => f.dispencer.ownerType == pOwner && f.fruitState == pState);
-		}
-
 		private static GameDialog_Tutorial Prompt(string pName)
 		{
 			return Object.FindObjectsOfType(typeof(GameDialog_Tutorial)).Cast<GameDialog_Tutorial>().FirstOrDefault(d => d.name == pName);
-		}
-
-		/// <summary>A swipe up from the fruit on the screen towards a point of the field.</summary>
-		private static void Swipe(FruitController pFruit, Vector3 pTarget)
-		{
-			Camera camera = Camera.main;
-			Vector3 from = camera.WorldToScreenPoint(pFruit.transform.position);
-			Ray ray = camera.ScreenPointToRay(from);
-			Vector3 to = camera.WorldToScreenPoint(ray.GetPoint(-ray.origin.y / ray.direction.y) + (pTarget - pFruit.transform.position) * 0.1f);
-			Commands.Swipe(new Vector3(from.x, from.y, 0f), new Vector3(to.x, to.y, 0f), 0.2f);
 		}
 
 		/// <summary>Loads the level and wins it once play has begun: the outro runs, then Success opens, and any new trophies on it.</summary>
