@@ -71,17 +71,26 @@ public class GameServer
 			{
 				return;
 			}
-			string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-			NameValueCollection form = HttpUtility.ParseQueryString(body);
-			int status = 200;
-			string answer;
-			lock (this)
-				answer = Answer(context.Request.Url.AbsolutePath, form, ref status);
-			byte[] bytes = Encoding.UTF8.GetBytes(answer);
-			context.Response.StatusCode = status;
-			context.Response.ContentType = answer.StartsWith("[") || answer.StartsWith("{") ? "application/json" : "text/plain";
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			// A failure inside one request (a client gone mid-request, say) ends that request only.
+			try
+			{
+				string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+				NameValueCollection form = HttpUtility.ParseQueryString(body);
+				int status = 200;
+				string answer;
+				lock (this)
+					answer = Answer(context.Request.Url.AbsolutePath, form, ref status);
+				byte[] bytes = Encoding.UTF8.GetBytes(answer);
+				context.Response.StatusCode = status;
+				context.Response.ContentType = answer.StartsWith("[") || answer.StartsWith("{") ? "application/json" : "text/plain";
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			}
+			catch (Exception e)
+			{
+				Console.Error.WriteLine("request failed: " + e.Message);
+				context.Response.Abort();
+			}
 		}
 	}
 

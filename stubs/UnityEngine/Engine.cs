@@ -647,12 +647,17 @@ namespace UnityEngine
 			RunSceneLoad();
 		}
 
-		internal static void Reset()
+		internal static void DestroyAll()
 		{
 			foreach (GameObject go in objects.ToArray())
 			{
 				if (!go.destroyed && (object)go.transform.parentTransform == null && !go.asset) DestroyNow(go);
 			}
+		}
+
+		internal static void Reset()
+		{
+			DestroyAll();
 			objects.Clear();
 			components.Clear();
 			startQueue.Clear();

@@ -2,7 +2,9 @@
 // engine: the frame step, scene and prefab registries, the input feed, the screen size and the settings.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -48,11 +50,17 @@ namespace UnityEngine
 		/// <summary>Runs one frame.</summary>
 		public static void Step() { Engine.Step(FrameTime); }
 
-		/// <summary>Runs frames for that many seconds of game time.</summary>
+		/// <summary>Runs frames for that many seconds of game time; while a WWW request is out, each frame takes its time for real.</summary>
 		public static void Run(float pSeconds)
 		{
 			int frames = Mathf.CeilToInt(pSeconds / FrameTime - 0.001f);
-			for (int i = 0; i < frames && !Quitting; i++) Step();
+			for (int i = 0; i < frames && !Quitting; i++)
+			{
+				Stopwatch frame = Stopwatch.StartNew();
+				Step();
+				int left = (int)(FrameTime * 1000f - frame.ElapsedMilliseconds);
+				if (WWW.outstanding > 0 && left > 0) Thread.Sleep(left);
+			}
 		}
 
 		/// <summary>Builds objects, then wakes them as a loaded scene's objects are woken.</summary>
@@ -99,9 +107,11 @@ namespace UnityEngine
 		public static void ApplicationFocus(bool pFocus) { Engine.SendAll("OnApplicationFocus", pFocus); }
 		public static void ApplicationPause(bool pPause) { Engine.SendAll("OnApplicationPause", pPause); }
 
+		/// <summary>As Unity quits: OnApplicationQuit, then every live object is destroyed.</summary>
 		public static void ApplicationQuit()
 		{
 			Engine.SendAll("OnApplicationQuit", null);
+			Engine.DestroyAll();
 			PlayerPrefs.Save();
 		}
 

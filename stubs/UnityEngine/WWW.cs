@@ -12,6 +12,8 @@ namespace UnityEngine
 	public sealed class WWW : CustomYieldInstruction, IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
+		// Requests sent and not yet answered (EngineHost.Run keeps pace with real time while there are any).
+		internal static int outstanding;
 
 		readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
 		volatile bool m_Done;
@@ -39,6 +41,7 @@ namespace UnityEngine
 				return;
 			}
 			string server = EngineHost.Server;
+			Interlocked.Increment(ref outstanding);
 			Task.Run(() => Send(server, postData, headers));
 		}
 
@@ -68,6 +71,7 @@ namespace UnityEngine
 			finally
 			{
 				m_Done = true;
+				Interlocked.Decrement(ref outstanding);
 			}
 		}
 

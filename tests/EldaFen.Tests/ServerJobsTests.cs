@@ -104,7 +104,7 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 	}
 
 	[Fact]
-	public void Analytics_StartsTheSession_AndEachTrackReachesBothRecorders()
+	public void Analytics_StartsTheSession_EachTrackReachesBothRecorders_AndQuitEndsIt()
 	{
 		Analytics analytics = UnityEngine.Object.FindObjectOfType<Analytics>();
 		analytics.Track_Section(Analytics.Section.Map);
@@ -112,8 +112,7 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 		analytics.Track_LevelEnd(Analytics.LevelEndType.Fail);
 		analytics.Track_LevelSucces(1200, 2, 45);
 		analytics.Track_Achievement(DataAchievement.Type.MangoMaster);
-		UnityEngine.Object.Destroy(analytics.gameObject);
-		EngineHost.Step();
+		EngineHost.ApplicationQuit();
 
 		Assert.Equal("onStartSession FLURRY_ANDROID_KEY", FlurryAndroid.Calls[0]);
 		Assert.Equal("logEvent SECTION_Map timed", FlurryAndroid.Calls[1]);
