@@ -81,8 +81,9 @@ namespace Start
 
 		/// <summary>
 		/// scene_game: the HUD under its camera first (the tutorial shows it from its Awake), the dialogs, the
-		/// game camera, the managers, the player and the AI. The characters are made anew for each load, as
-		/// Unity reloads unused assets after a scene change: the clip events AvatarAnimations adds stay per load.
+		/// game camera, the managers (the kept resources too, for a game scene entered first), the player and the
+		/// AI. The characters are made anew for each load, as Unity reloads unused assets after a scene change: the
+		/// clip events AvatarAnimations adds stay per load.
 		/// </summary>
 		public static void Game()
 		{
@@ -113,6 +114,7 @@ namespace Start
 			eye.AddComponent<Camera>();
 			eye.AddComponent<GameCamera>();
 
+			Build.Node<ResourcesManager>("Resources").ManageResources = GlobalPrefabs.managedResources;
 			Build.Node<FruitManager>("Fruit");
 			Build.Node<TutorialManager>("Tutorials");
 			Build.Node<Environment>("Environment");

@@ -223,6 +223,28 @@ public class JM_ParseConnector : MonoBehaviour
 		
 		if(currentInstallation == null)
 		{
+			// A first install: a new installation is saved and its id kept, so the next call takes
+			// the branch above.
+			currentInstallation = new ParseObject("_Installation");
+			StartCoroutine(SaveInstallation(currentInstallation.SaveAsync()));
+		}
+	}
+	
+	/// <summary>
+	/// Waits for the save on the main thread, where PlayerPrefs may be written.
+	/// </summary>
+	IEnumerator SaveInstallation(Task t)
+	{
+		while (!t.IsCompleted)
+			yield return null;
+		
+		if (t.IsFaulted || t.IsCanceled)
+		{
+			ShowParseError(t);
+		}
+		else
+		{
+			PlayerPrefs.SetString("currentInstallation", currentInstallation.ObjectId);
 		}
 	}
 	

@@ -9,6 +9,7 @@ public class MenuDialog_Main : Dialog
 	public UIButton buttonSettings;
 	
 	private bool bFriendsLoaded = false;
+	private bool bClosing = false;
 
 	public override void Open()
 	{
@@ -30,7 +31,8 @@ public class MenuDialog_Main : Dialog
 	private void CheckForTermsAndConditions()
 	{
 		// Until the terms are accepted, Main gives way to them; their Accept opens Main again.
-		if (!PlayerProfile.TermsAndConditionsAccepted)
+		// A Main already closing leaves them to the next time Main opens.
+		if (!PlayerProfile.TermsAndConditionsAccepted && !bClosing)
 		{
 			__closed += delegate()
 			{
@@ -43,6 +45,7 @@ public class MenuDialog_Main : Dialog
 	
 	public override void Close()
 	{
+		bClosing = true;
 		base.Close();
 		
 		Events_Clear();

@@ -228,6 +228,8 @@ namespace EldaFen.Tests
 			Assert.Equal(Global.LoadType.Game, GlobalReference.global.loadType);
 			Assert.Equal(1, GlobalReference.data.levels.levelIndex);
 			Assert.True(GlobalReference.loading != null);
+			Run(3f);
+			Assert.Contains("Intro Started.", log);
 		}
 
 		[Fact]

@@ -118,6 +118,8 @@ namespace EldaFen.Tests
 			Press("Main/buttonSettings", 0.5f);
 			Commands.Swipe(new Vector3(500f, 320f, 0f), new Vector3(440f, 320f, 0f), 0.3f);
 			Assert.Equal(0.2f, GlobalReference.audio.GetChannel(GlobalAudio.CHANNEL_MUSIC).volume, 3);
+			Commands.Swipe(new Vector3(320f, 320f, 0f), new Vector3(220f, 320f, 0f), 0.3f);
+			Assert.Equal(0.3f, MenuGlobal.audio.GetChannel(MenuAudio.CHANNEL_SFX).volume, 3);
 			Commands.Press("btnMyanmar");
 			Assert.Equal(ELanguage.Myanmar, Localisation.instance.Language);
 			Assert.Equal("Myanmar", PlayerProfile.Language);
@@ -134,6 +136,7 @@ namespace EldaFen.Tests
 			EngineHost.Reset();
 			Menu();
 			Assert.Equal(0.2f, GlobalReference.data.player.volumeMusic, 3);
+			Assert.Equal(0.3f, MenuGlobal.audio.GetChannel(MenuAudio.CHANNEL_SFX).volume, 3);
 			string uid = GlobalReference.data.player.uid;
 			Press("Main/buttonSettings", 0.5f);
 			Press("buttonReset", 0.5f);
@@ -146,7 +149,9 @@ namespace EldaFen.Tests
 		public void TermsShowUntilAccepted()
 		{
 			Menu(false);
-			Run(1f);
+			Press("Main/buttonPlay", 3f);
+			Assert.Equal(new[] { "Character Select" }, Open());
+			Press("Character Select/buttonBack", 2f);
 			Assert.Equal(new[] { "Terms" }, Open());
 			Press("Terms/buttonClose", 0.5f);
 			Assert.Equal("YOU MUST ACCEPT THE TERMS AND CONDITIONS TO PLAY.", All<GlobalDialog_Message>()[0].message.text);

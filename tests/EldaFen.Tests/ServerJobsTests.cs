@@ -174,9 +174,14 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 		Assert.False(string.IsNullOrEmpty(user.Get<string>("ID")));
 		Assert.Equal(expiry, user.Get<DateTime>("ExpiryDate"));
 
-		PlayerPrefs.SetString("currentInstallation", "inst-1");
 		parse.TrackInstallation();
-		Assert.Equal("inst-1", parse.currentInstallation.ObjectId);
+		StepUntil(() => PlayerPrefs.HasKey("currentInstallation"));
+		string installation = parse.currentInstallation.ObjectId;
+		Assert.Equal(installation, ParseObject.GetQuery("_Installation").FindAsync().Result.Single().ObjectId);
+		parse.currentInstallation = null;
+		parse.TrackInstallation();
+		Assert.Equal(installation, parse.currentInstallation.ObjectId);
+		Assert.Single(ParseObject.GetQuery("_Installation").FindAsync().Result);
 	}
 
 	[Fact]
