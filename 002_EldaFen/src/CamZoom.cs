@@ -107,14 +107,14 @@ public class CamZoom : MonoBehaviour
 			transform.localPosition += direction * Time.deltaTime * zoomSpeed;
 		}
 		
-		// Each pass moves the camera 0.001 units away and restarts the 2 s hold.
+		// Each pass moves the camera 0.001 units away, up to farestCamDistance, and restarts the 2 s hold.
 		while (Alpha() >= triggerAtAngle)
 		{
 			zoomIn = 0;
 			zoomSpeed = 0;
 			slowZoom = 0;
 			zoomStartTime = Time.time;
-			distancia += 0.0000010f;
+			distancia = Vector3.SqrMagnitude(transform.localPosition - centerPosition);
 			
 			if (distancia >= (farestCamDistance*farestCamDistance))
 			{

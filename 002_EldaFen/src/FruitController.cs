@@ -306,7 +306,6 @@ public class FruitController : MonoBehaviour {
 			fallTime += Time.deltaTime * fallSpeed;
 
 			if (fallTime >= fallTimeTotal) {
-				Fall_Lerp(1f);
 				Fall_Complete();
 			} else {
 				Fall_Lerp(fallTime / fallTimeTotal);
@@ -494,6 +493,7 @@ public class FruitController : MonoBehaviour {
 		throwAngularVelocity = new Vector3(Random.Range(0f, 300f), Random.Range(0f, 300f), Random.Range(0f, 300f));
 
 		throwRatioPrevious	= 0;
+		throwPosition	= throwFrom;
 		throwing	= true;
 	}
 
@@ -503,7 +503,10 @@ public class FruitController : MonoBehaviour {
 
 			if (throwTime >= throwTimeTotal) {
 				Throw_Lerp(1f);
-				Throw_Complete();
+				// A hit in this last sweep has already stopped the throw.
+				if (throwing) {
+					Throw_Complete();
+				}
 			} else {
 				Throw_Lerp(throwTime / throwTimeTotal);
 			}

@@ -34,8 +34,9 @@ public class GameStatistics {
 	
 	#region Events
 	public void Event_AI_Hit( Fruit pFruit ) {
-		// Every hit is appended, duplicates included, so the list covers each fruit used.
-		aiFruitDamagedWith.Add( pFruit );
+		if( !aiFruitDamagedWith.Contains( pFruit ) ) {
+			aiFruitDamagedWith.Add( pFruit );
+		}
 		consecutiveCurrentStrikes++;
 	}
 	

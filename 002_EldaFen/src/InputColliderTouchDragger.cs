@@ -245,14 +245,14 @@ public class InputColliderTouchDragger : MonoBehaviour
 		_velocity.time = Time.deltaTime;
 
 		velocities.Insert(0, _velocity);
-		for (i = velocities.Count - 1; i >= 0; --i)
+		for (i = 0; i < velocities.Count; i++)
 		{
 			// Frames without movement add no time, so pauses do not dilute the release speed.
 			if (velocities[i].delta.x == 0 && velocities[i].delta.y == 0 && velocities[i].delta.z == 0) continue;
 			
 			t += velocities[i].time;
 			velocity += velocities[i].delta;
-			// Samples are summed until they cover VELOCITY_MAX_TIME seconds. Example: 10 samples
+			// Samples are summed, newest first, until they cover VELOCITY_MAX_TIME seconds. Example: 10 samples
 			// of 0.02 s moving 0.1 each give 1.0/0.2 = 5 units per second.
 			if (t >= VELOCITY_MAX_TIME)
 			{

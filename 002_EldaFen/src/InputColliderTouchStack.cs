@@ -98,6 +98,7 @@ public class InputColliderTouchStack
 			colliders[i] = null;
 		}
 		colliders.Clear();
+		count = colliders.Count;
 	}
 	
 	public void Dispose ()

@@ -73,8 +73,8 @@ public class InputGuestureRotate : InputGuesture {
 
 	protected override void Start ()
 	{
-		base.Start();
 		ProcessAngle();
+		base.Start();
 	}
 	
 	protected override void Update ()

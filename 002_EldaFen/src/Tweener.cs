@@ -65,7 +65,7 @@ public class Tweener : MonoBehaviour {
 
 		// The start ratio is turned into elapsed time, e.g. 0.5 with pTime 2 starts at 1 second.
 		time = pStartRatio*timeTotal;
-		Lerp(0);
+		Lerp(pStartRatio);
 		active = true;
 
 		Event_Started();

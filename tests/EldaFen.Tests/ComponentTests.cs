@@ -112,10 +112,13 @@ namespace EldaFen.Tests
 			rotate.active = true;
 			float turned = 0f;
 			rotate.__update += g => turned += rotate.angleDelta;
+			Vector3 centre = Vector3.zero;
+			rotate.__start += g => centre = rotate.center;
 			InputManager.Guestures_Add(rotate);
 			EngineHost.SetTouches(new Vector3(100f, 100f, 0f), new Vector3(200f, 100f, 0f));
 			EngineHost.Step();
 			Assert.Equal(InputGuesture.State.Started, rotate.state);
+			Assert.Equal(new Vector3(150f, 100f, 0f), centre);
 
 			// Finger 0, left of the centre, turns 30 degrees anticlockwise (its angle goes from pi to -5pi/6).
 			Vector3 arm = new Vector3(50f * Mathf.Cos(30f * Mathf.Deg2Rad), 50f * Mathf.Sin(30f * Mathf.Deg2Rad), 0f);
@@ -146,6 +149,14 @@ namespace EldaFen.Tests
 				tween.scaleFrom = Vector3.zero;
 				tween.scaleTo = Vector3.one;
 				tween.eventComplete.name = "Alert In";
+				TweenerEventedTransform tweenOut = alert.gameObject.AddComponent<TweenerEventedTransform>();
+				Build.Init(tweenOut, 0);
+				tweenOut.name = alert.animations.close;
+				tweenOut.timeTotal = 0.5f;
+				tweenOut.subject = alert.gameObject;
+				tweenOut.scaleFrom = Vector3.one;
+				tweenOut.scaleTo = Vector3.zero;
+				tweenOut.eventComplete.name = "Alert Out";
 				return alert.gameObject;
 			}).GetComponent<DialogAlert>();
 			GlobalReference.dialogs.dialogs = new Dialog[] { prefab };
@@ -158,8 +169,14 @@ namespace EldaFen.Tests
 			Run(0.3f);
 			Assert.Equal(Vector3.one, open.transform.localScale);
 			Assert.Equal(1, shown);
+			int closed = 0;
+			open.__closed += () => closed++;
 			Commands.Press("buttonClose");
+			Run(0.25f);
+			Assert.InRange(open.transform.localScale.x, 0.3f, 0.7f);
+			Run(0.3f);
 			Assert.True(open == null);
+			Assert.Equal(1, closed);
 			Assert.Empty(EngineHost.Errors);
 		}
 
@@ -274,7 +291,8 @@ namespace EldaFen.Tests
 			Assert.Equal(3, fruit.GetComponentsInChildren<FruitController_Spread_Projectile>().Length);
 			EngineHost.Step();
 			Assert.Empty(fruit.GetComponentsInChildren<FruitController_Spread_Projectile>());
-			Assert.Equal(3, GameGlobal.game.statistics.aiFruitDamagedWith.Count(f => f == global::Fruit.Pomgranate));
+			Assert.Equal(3f, GameGlobal.game.statistics.consecutiveCurrentStrikes);
+			Assert.Equal(new[] { global::Fruit.Pomgranate }, GameGlobal.game.statistics.aiFruitDamagedWith);
 			Assert.Empty(EngineHost.Errors);
 		}
 
@@ -318,6 +336,11 @@ namespace EldaFen.Tests
 			player.transform.localPosition = new Vector3(0f, 0f, -5f);
 			Run(7f);
 			Assert.InRange(zoom.transform.localPosition.z, -10.5f, -9.9f);
+
+			// Behind the camera the player stays out of the angle: it backs off no further than farestCamDistance.
+			player.transform.localPosition = new Vector3(1f, 0f, -100f);
+			EngineHost.Step();
+			Assert.InRange(zoom.transform.localPosition.z, -20.01f, -19.99f);
 		}
 
 		[Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -60,6 +61,30 @@ namespace EldaFen.Tests
 			Assert.True(statistics.wipes > 0);
 			Assert.InRange(GameGlobal.game.time, 1f, GlobalReference.data.levels.difficulty.time - 10f);
 			Assert.Empty(EngineHost.Errors);
+		}
+
+		[Fact]
+		public void AHitOnTheLastFrameOfAThrowIsNoMiss()
+		{
+			Play(0);
+			FieldInfo time = typeof(FruitController).GetField("throwTime", BindingFlags.NonPublic | BindingFlags.Instance);
+			FieldInfo total = typeof(FruitController).GetField("throwTimeTotal", BindingFlags.NonPublic | BindingFlags.Instance);
+			AI ai = Object.FindObjectOfType<AI>();
+			// Three throws past the AI, which steps onto each landing point on the throw's last frame.
+			for (int i = 0; i < 3; i++)
+			{
+				RunUntil(() => Fruit(Dispenser.OwnerType.Player, FruitController.FruitState.isReadyToPickUp), 3f);
+				FruitController mine = Fruit(Dispenser.OwnerType.Player, FruitController.FruitState.isReadyToPickUp);
+				mine.Throw_Player(new Vector3(8f, 0f, 8f), 0.2f);
+				RunUntil(() => (float)time.GetValue(mine) + 1.5f * EngineHost.FrameTime >= (float)total.GetValue(mine), 3f);
+				ai.transform.position = mine.throwTo;
+				EngineHost.Step();
+				Assert.Equal(FruitController.FruitState.isDamaged, mine.fruitState);
+			}
+			GameStatistics statistics = GameGlobal.game.statistics;
+			Assert.Equal(3f, statistics.consecutiveCurrentStrikes);
+			// Two fruit kinds in three hits: each kind is listed once.
+			Assert.Equal(statistics.aiFruitDamagedWith.Distinct(), statistics.aiFruitDamagedWith);
 		}
 
 		[Fact]
@@ -143,6 +168,8 @@ namespace EldaFen.Tests
 		{
 			Play(3);
 			Assert.NotNull(Object.FindObjectOfType<GameDialog_Bonus>());
+			// Both AIs are Lhava: their shared throw clip carries its two events once.
+			Assert.Equal(2, Object.FindObjectOfType<AI>().GetComponentInChildren<AvatarAnimations>().GetComponent<Animation>()[AvatarAnimations.ANIMATION_THROW].clip.events.Length);
 			Run(1.5f);
 			Assert.Null(Object.FindObjectOfType<GameDialog_Bonus>());
 			Assert.Equal(GameManager.State.Play, State);

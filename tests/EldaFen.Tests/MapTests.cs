@@ -59,6 +59,18 @@ namespace EldaFen.Tests
 			Commands.Swipe(new Vector3(900f, 360f), new Vector3(500f, 360f), 0.5f);
 			Assert.True(Map.container.transform.position.x < x - 300f);
 
+			// A slow drag, then a flick: the map slides on at the flick's speed.
+			for (int i = 0; i < 24; i++)
+			{
+				EngineHost.SetMouse(new Vector3(i < 20 ? 500f + i : 520f + (i - 19) * 60f, 360f), true);
+				EngineHost.Step();
+			}
+			EngineHost.SetMouse(new Vector3(760f, 360f), false);
+			EngineHost.Step();
+			x = Map.container.transform.position.x;
+			Run(1f);
+			Assert.True(Map.container.transform.position.x > x + 50f);
+
 			Commands.Press("Map/buttonBack");
 			Assert.Equal(Global.LoadType.Menu, GlobalReference.global.loadType);
 			Assert.Empty(EngineHost.Errors);

@@ -130,7 +130,7 @@ namespace Anima.MeshCreation
 		/// <param name="p10">P10.</param>
 		public static Mesh CreateAoAPlane(Vector3 p5, Vector3 p6, Vector3 p9, Vector3 p10, float width, float height)
 		{
-			int[] triangles = new int[9 * 3];
+			int[] triangles = new int[9 * 2 * 3];
 			Vector2[] UV = new Vector2[16];
 			Vector3[] vertices = new Vector3[16];
 
