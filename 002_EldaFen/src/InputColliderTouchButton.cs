@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A button on this object's Collider. Start registers it with the camera above it (or
-/// Camera.current); its touches reach the overridable Input_Pressed, Input_Released and
+/// Camera.main); its touches reach the overridable Input_Pressed, Input_Released and
 /// Input_Canceled.
 /// </summary>
 public class InputColliderTouchButton : MonoBehaviour
@@ -12,7 +12,7 @@ public class InputColliderTouchButton : MonoBehaviour
 	protected void Start ()
 	{
 		Camera camera = UnityHelper.FindCameraUpTree(gameObject);
-		camera = camera == null ? Camera.current : camera;
+		camera = camera == null ? Camera.main : camera;
 		touch = InputManager.Collider_Add(GetComponent<Collider>(), camera, Input_Pressed, Input_Released, Input_Canceled);
 	}
 

@@ -85,8 +85,8 @@ public class InputColliderTouchDragger : MonoBehaviour
 		if (findCamera)
 		{
 			camera = UnityHelper.FindCameraUpTree(gameObject);
-			// Falls back to Camera.current when no camera is found up the hierarchy.
-			camera = camera == null ? Camera.current : camera;
+			// Falls back to Camera.main when no camera is found up the hierarchy.
+			camera = camera == null ? Camera.main : camera;
 		}
 
 		Input_Set();

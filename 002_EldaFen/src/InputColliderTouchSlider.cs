@@ -37,7 +37,7 @@ public class InputColliderTouchSlider : MonoBehaviour
 		if (camera == null)
 		{
 			camera = UnityHelper.FindCameraUpTree(gameObject);
-			camera = camera == null ? Camera.current : camera;
+			camera = camera == null ? Camera.main : camera;
 		}
 		Input_Set();
 	}

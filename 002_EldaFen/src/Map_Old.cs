@@ -87,10 +87,6 @@ public class Map_Old : MonoBehaviour
 	
 	private void Start()
 	{
-		Init();
-		
-		Events_Set();
-		
 		Invoke("Init", 0.2f);
 		Invoke("Events_Set", 0.3f);
 	}
@@ -476,7 +472,7 @@ public class Map_Old : MonoBehaviour
 		buttonBack.__released -= Event_Button_Back;
 		for (int i = 0; i < buttonLevels.Length; i++)
 		{
-			buttonLevels[i].__pressed -= Event_Button_Level;
+			buttonLevels[i].__released -= Event_Button_Level;
 		}
 	}
 	

@@ -158,7 +158,7 @@ public class MenuDialog_CharacterSelect : Dialog
 	
 	/// <summary>
 	/// Release speed is the mean delta divided by the mean frame time. For deltas averaging 3 over
-	/// frames averaging 0.02 s, that gives a spin speed of 150 per second.
+	/// frames averaging 0.02 s, that gives a spin speed of 150 per second. With no samples it is 0.
 	/// </summary>
 	private void Drag_Stop()
 	{
@@ -176,7 +176,7 @@ public class MenuDialog_CharacterSelect : Dialog
 		delta /= dragDelta.Count;
 		time /= dragDelta.Count;
 		
-		Spin(delta / time);
+		Spin(dragDelta.Count > 0 ? delta / time : 0.0f);
 	}
 	
 	private void Spin(float xSpeed)
