@@ -138,6 +138,15 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 
 		EmailServer.DistributePromotionEmails("{\"name\":\"Cy\"}");
 		Assert.Contains("Wrong JSON data type", log);
+
+		// A batch with fewer codes than emails: the distribution ends at the last code.
+		server.PromotionCodes[4] = new List<JsonObject> { new JsonObject { ["promotion_code"] = "PROMO-4-001", ["batch_no"] = 4, ["published"] = false } };
+		EmailServer.GenerateMailingList(7, 4);
+		StepUntil(() => EmailServer.promotionCodesList.Count == 1);
+		IEnumerator distribution = EmailServer.DistributePromotionEmailsWithDelay();
+		while (distribution.MoveNext()) { }
+		StepUntil(() => server.Mails.Count == 3);
+		Assert.Equal("ann@mail.example PROMO-4-001", server.Mails[2]["to_email"] + " " + server.Mails[2]["promotion_code"]);
 	}
 
 	[Fact]

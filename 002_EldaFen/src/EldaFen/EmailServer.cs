@@ -75,6 +75,10 @@ namespace EldaFen{
 			int count = 0;
 
 			foreach (JM_Email email in FinalDistributionEmailsList) {
+				// Emails past the last code have no code to send, so the distribution ends there.
+				if (count >= promotionCodesList.Count)
+					yield break;
+
 				email.Publish(true);
 
 				// The email and the code share the index count, which matches the pairing made in
