@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: the Android Java bridge as a plain device stand-in; each call is logged and recorded in the stand-in's own AndroidJavaObject.calls.
+// Stand-in for the Unity engine: the Android Java bridge as a plain device stand-in; each call is logged and recorded in the stand-in's own AndroidJavaObject.calls;
+// the stand-in's own AndroidJavaObject.answers holds what the device answers, by method name.
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +12,12 @@ namespace UnityEngine
 		/// <summary>The stand-in's own record: "class.method(args)" for every call, in order.</summary>
 		public static readonly List<string> calls = new List<string>();
 
+		/// <summary>The stand-in's own setting: the device's answer to a method, by name (else default(T)).</summary>
+		public static readonly Dictionary<string, object> answers = new Dictionary<string, object>();
+
+		// Runnables posted to the UI thread; they run on the next frame.
+		static readonly List<AndroidJavaRunnable> uiThread = new List<AndroidJavaRunnable>();
+
 		readonly string m_Class;
 
 		public AndroidJavaObject(string className, params object[] args)
@@ -18,11 +25,12 @@ namespace UnityEngine
 			m_Class = className;
 		}
 
-		// Records the call; answers a new object where one is asked for, else default(T).
+		// Records the call; answers a new object where one is asked for, else the set answer or default(T).
 		T Answer<T>(string pMethod, object[] pArgs)
 		{
 			Record(pMethod, pArgs);
-			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(m_Class + "." + pMethod) : default(T);
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(m_Class + "." + pMethod);
+			return answers.TryGetValue(pMethod, out object answer) ? (T)answer : default(T);
 		}
 
 		void Record(string pMethod, object[] pArgs)
@@ -32,11 +40,18 @@ namespace UnityEngine
 			Debug.Log("AndroidJavaObject: " + call);
 		}
 
-		/// <summary>runOnUiThread runs its runnable at once.</summary>
+		/// <summary>runOnUiThread posts its runnable to the UI thread and returns at once.</summary>
 		public void Call(string methodName, params object[] args)
 		{
 			Record(methodName, args);
-			if (methodName == "runOnUiThread") ((AndroidJavaRunnable)args[0])();
+			if (methodName == "runOnUiThread") uiThread.Add((AndroidJavaRunnable)args[0]);
+		}
+
+		internal static void RunUiThread()
+		{
+			AndroidJavaRunnable[] posted = uiThread.ToArray();
+			uiThread.Clear();
+			foreach (AndroidJavaRunnable runnable in posted) runnable();
 		}
 
 		public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName, args); }

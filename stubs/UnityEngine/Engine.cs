@@ -626,6 +626,7 @@ namespace UnityEngine
 			Time.time += pDelta;
 			Time.frameCount++;
 			Input.BeginFrame();
+			AndroidJavaObject.RunUiThread();
 
 			RunStarts();
 			Send("FixedUpdate");

@@ -34,6 +34,7 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 		EngineHost.Platform = RuntimePlatform.LinuxPlayer;
 		EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		EngineHost.Server = null;
+		AndroidJavaObject.answers.Clear();
 		server.Stop();
 		base.Dispose();
 	}
@@ -210,6 +211,11 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 		JM_MobileSocialPlugins.Initialise("project-1", "EldaFen");
 		JM_MobileSocialPlugins.GCM_Register("sender-1");
 		Assert.EndsWith("SoldeRixSocial.instance.GCM_Register(sender-1)", AndroidJavaObject.calls.Last());
+
+		AndroidJavaObject.answers["GetDeviceID"] = "dev-1";
+		AndroidJavaObject.answers["IsAppInstalled"] = true;
+		Assert.Equal("dev-1", JM_MobileSocialPlugins.GetDeviceID());
+		Assert.True(JM_MobileSocialPlugins.IsAppInstalled("com.example.app"));
 	}
 
 	[Fact]

@@ -177,15 +177,12 @@ public class JM_MobileSocialPlugins
 
 		string strReturn = string.Empty;
 
-		// The Java call is posted to the UI thread through activity.
-		activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
-		                                                       {
-			try {	
-				strReturn = _androidPlugin.Call<string>(methodName);
-			}catch(Exception e){
-				Debug.Log("Error : " + e.Message);
-			}
-		}));
+		// The Java call runs on this thread, so its answer is there to return.
+		try {	
+			strReturn = _androidPlugin.Call<string>(methodName);
+		}catch(Exception e){
+			Debug.Log("Error : " + e.Message);
+		}
 		
 		return strReturn;
 	}
@@ -198,14 +195,11 @@ public class JM_MobileSocialPlugins
 
 		bool bCorrect = false;
 		
-		activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
-		                                                       {
-			try{				
-				bCorrect = _androidPlugin.Call<bool>(methodName);
-			}catch(Exception e){
-				Debug.Log("Error : " + e.Message);
-			}
-		}));		
+		try{				
+			bCorrect = _androidPlugin.Call<bool>(methodName);
+		}catch(Exception e){
+			Debug.Log("Error : " + e.Message);
+		}		
 		
 		return bCorrect;	
 	}
@@ -219,14 +213,11 @@ public class JM_MobileSocialPlugins
 
 		bool bCorrect = false;
 		
-		activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
-		                                                       {
-			try{				
-				bCorrect = _androidPlugin.Call<bool>(methodName, params1);
-			}catch(Exception e){
-				Debug.Log("Error : " + e.Message);
-			}
-		}));		
+		try{				
+			bCorrect = _androidPlugin.Call<bool>(methodName, params1);
+		}catch(Exception e){
+			Debug.Log("Error : " + e.Message);
+		}		
 		
 		return bCorrect;	
 	}
@@ -239,10 +230,7 @@ public class JM_MobileSocialPlugins
 
 		int bNum = 0;
 		
-		activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
-		                                                       {
-			bNum = _androidPlugin.Call<int>(methodName);
-		}));		
+		bNum = _androidPlugin.Call<int>(methodName);		
 		
 		return bNum;	
 	}
