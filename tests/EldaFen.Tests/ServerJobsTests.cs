@@ -165,6 +165,7 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 		Assert.Equal(new[] { "Ann", "ann@mail.example", JM_Config.GenericUserID, "n/a" }, new[] { profile.Name, profile.Email, profile.GenericID, profile.DeviceIDIOS });
 		Assert.Equal(7, profile.DeveloperID);
 		Assert.Equal(2.0, usage["plays"]);
+		Assert.Equal("ann@fb.example", (string)server.Profiles[JM_Config.GenericUserID]["facebook_email"]);
 	}
 
 	[Fact]

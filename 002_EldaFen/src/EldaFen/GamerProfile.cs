@@ -278,7 +278,7 @@ namespace EldaFen
 			ht.Add("username", Username);
 			ht.Add("email", Email);
 			ht.Add("facebook_id", FacebookID);
-			ht.Add("facebook_email   ", FacebookEmail);
+			ht.Add("facebook_email", FacebookEmail);
 			// Sends the generic user ID from the config, not GenericID, so a profile loaded from
 			// server data still carries this device's ID.
 			ht.Add("generic_id", JM_Config.GenericUserID);
