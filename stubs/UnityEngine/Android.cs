@@ -54,7 +54,12 @@ namespace UnityEngine
 			foreach (AndroidJavaRunnable runnable in posted) runnable();
 		}
 
-		public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName, args); }
+		/// <summary>An instance method called on a class handle has no object and fails, as on a device.</summary>
+		public T Call<T>(string methodName, params object[] args)
+		{
+			if (this is AndroidJavaClass) throw new Exception("java.lang.NullPointerException: " + m_Class + "." + methodName + " called on a class");
+			return Answer<T>(methodName, args);
+		}
 
 		public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
 

@@ -217,6 +217,10 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 		AndroidJavaObject.answers["IsAppInstalled"] = true;
 		Assert.Equal("dev-1", JM_MobileSocialPlugins.GetDeviceID());
 		Assert.True(JM_MobileSocialPlugins.IsAppInstalled("com.example.app"));
+		AndroidJavaObject.answers["ReturnInstanceString"] = "text";
+		AndroidJavaObject.answers["ReturnInstanceInt"] = 3;
+		Assert.Equal("text", JM_MobileSocialPlugins.ReturnInstanceString());
+		Assert.Equal(3, JM_MobileSocialPlugins.ReturnInstanceInt());
 	}
 
 	[Fact]

@@ -43,11 +43,11 @@ public class JM_MobileSocialPlugins
 		return pluginExample.CallStatic<int>("ReturnInt");
 	}
 	public static string ReturnInstanceString(){
-		AndroidJavaClass pluginExample = new AndroidJavaClass("com.NorlaTor.SoldeRixSocial.TestPlugins");
+		AndroidJavaObject pluginExample = new AndroidJavaObject("com.NorlaTor.SoldeRixSocial.TestPlugins");
 		return pluginExample.Call<string> ("ReturnInstanceString");
 	}
 	public static int ReturnInstanceInt(){
-		AndroidJavaClass pluginExample = new AndroidJavaClass("com.NorlaTor.SoldeRixSocial.TestPlugins");
+		AndroidJavaObject pluginExample = new AndroidJavaObject("com.NorlaTor.SoldeRixSocial.TestPlugins");
 		return pluginExample.Call<int> ("ReturnInstanceInt");
 	}
 	
