@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -18,6 +19,7 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 {
 	readonly GameServer server = new GameServer();
 	readonly JM_Config config;
+	readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
 	public ServerJobsTests()
 	{
@@ -35,6 +37,7 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 		EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		EngineHost.Server = null;
 		AndroidJavaObject.answers.Clear();
+		CultureInfo.CurrentCulture = culture;
 		server.Stop();
 		base.Dispose();
 	}
@@ -221,6 +224,9 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 		AndroidJavaObject.answers["ReturnInstanceInt"] = 3;
 		Assert.Equal("text", JM_MobileSocialPlugins.ReturnInstanceString());
 		Assert.Equal(3, JM_MobileSocialPlugins.ReturnInstanceInt());
+		AndroidJavaObject.answers["GetCurAppVersion"] = "2.5";
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		Assert.Equal(2.5, JM_MobileSocialPlugins.GetCurAppVersion());
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
  
 namespace EldaFen{
 /// <summary>
@@ -75,7 +76,7 @@ public class JM_MobileSocialPlugins
 
 		double fRetVal = 1.0;
 
-		if ( double.TryParse( retVal, out fRetVal ) ) {
+		if ( double.TryParse( retVal, NumberStyles.Float, CultureInfo.InvariantCulture, out fRetVal ) ) {
 			// Converted Sucessfully			
 			return fRetVal;
 		}
