@@ -219,10 +219,10 @@ public class Leaderboards : MonoBehaviour {
     #region GetScores
     public void GetScores(string pLeaderboard, GetType pGetType, Action<bool, LeaderboardData[]> pCallback = null)
     {
-        __get = pCallback;
-
         if (Application.internetReachability != NetworkReachability.NotReachable && getting == false)
         {
+            __get = pCallback;
+
             WWWForm xRequest = new WWWForm();
 
             //leaderboard
@@ -247,7 +247,7 @@ public class Leaderboards : MonoBehaviour {
             
             getWWW = new WWW((string)(PATH_GET.GetValue((int)pGetType)), xRequest);
         }
-        else if (__get != null) __get(false, null);
+        else if (pCallback != null) pCallback(false, null);
 	}
 
     void GetScores_Update () {

@@ -89,6 +89,13 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 		Assert.Equal(new[] { true, true }, posted);
 		Assert.Equal(new[] { "fb-1 70 Ann", "fb-2 60 Bob" }, global.Select(r => r.user_id + " " + r.score + " " + r.uname));
 		Assert.Equal(new[] { "fb-1 70 Ann" }, friends.Select(r => r.user_id + " " + r.score + " " + r.uname));
+
+		// A second request while one is out is refused; the first still gets its answer.
+		List<string> answers = new List<string>();
+		boards.GetScores("Park 1 0", Leaderboards.GetType.Global, (ok, d) => answers.Add("first " + ok));
+		boards.GetScores("Park 1 0", Leaderboards.GetType.Global, (ok, d) => answers.Add("second " + ok));
+		StepUntil(() => answers.Count == 2);
+		Assert.Equal(new[] { "second False", "first True" }, answers);
 	}
 
 	[Fact]
