@@ -187,7 +187,7 @@ public class Leaderboards : MonoBehaviour {
         bool xSuccess = pWWW.error == null;
         if (xSuccess)
         {
-            xSuccess = bool.Parse(pWWW.data);
+            xSuccess = bool.TryParse(pWWW.data, out xSuccess) && xSuccess;
             if(!xSuccess)
             {
                 Debug.Log("Post Score Fail: Server returned false");
