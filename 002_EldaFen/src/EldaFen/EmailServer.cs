@@ -73,17 +73,19 @@ namespace EldaFen{
 			}
 
 			int count = 0;
+			// A later GenerateMailingList starts new lists; this run keeps the codes it started with.
+			ArrayList codes = promotionCodesList;
 
 			foreach (JM_Email email in FinalDistributionEmailsList) {
 				// Emails past the last code have no code to send, so the distribution ends there.
-				if (count >= promotionCodesList.Count)
+				if (count >= codes.Count)
 					yield break;
 
 				email.Publish(true);
 
 				// The email and the code share the index count, which matches the pairing made in
 				// CallBackPromotionCodesList.
-				JM_PromotionCode code = (JM_PromotionCode) promotionCodesList[count];				
+				JM_PromotionCode code = (JM_PromotionCode) codes[count];				
 				code.PublishCode(true);
 
 				count ++;
@@ -110,21 +112,15 @@ namespace EldaFen{
 		}
 
 		/// <summary>
-		/// Clears earlier results, then requests the emails. The codes request for batch_no follows
+		/// Drops earlier results, then requests the emails. The codes request for batch_no follows
 		/// from inside CallBackEmailsList.
 		/// </summary>
 		public static void GenerateMailingList(int developer_id, int batch_no){
 
-			if (emailsList == null)			
-				emailsList = new ArrayList ();		
-			else
-				emailsList.Clear();
-
-
-			if (promotionCodesList == null)			
-				promotionCodesList = new ArrayList ();
-			else
-				promotionCodesList.Clear();
+			// New lists, so a running distribution keeps its own; the list is not ready until the codes come.
+			emailsList = new ArrayList ();
+			promotionCodesList = new ArrayList ();
+			FinalDistributionEmailsList = null;
 
 
 			JM_Email email = new JM_Email ();	
@@ -225,8 +221,8 @@ namespace EldaFen{
 					Debug.Log("Email distribution count : " + emailsList.Count);
 				}
 
-				// This is the same list object as emailsList, so the next GenerateMailingList
-				// clears this list too.
+				// This is the same list object as emailsList; the next GenerateMailingList starts
+				// new lists.
 				FinalDistributionEmailsList = emailsList;
 			}
 			return 0;
