@@ -176,6 +176,9 @@ namespace EldaFen{
 
 				if (!JM_Config.bReleaseVersion)
 					Debug.Log(www.text);
+			} else {
+				if (!JM_Config.bReleaseVersion)
+					Debug.Log ("Server returned status : " + www.error);
 			}
 			return 0;
 		}
@@ -224,6 +227,9 @@ namespace EldaFen{
 				// This is the same list object as emailsList; the next GenerateMailingList starts
 				// new lists.
 				FinalDistributionEmailsList = emailsList;
+			} else {
+				if (!JM_Config.bReleaseVersion)
+					Debug.Log ("Server returned status : " + www.error);
 			}
 			return 0;
 		}
