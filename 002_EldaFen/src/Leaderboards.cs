@@ -187,7 +187,7 @@ public class Leaderboards : MonoBehaviour {
         bool xSuccess = pWWW.error == null;
         if (xSuccess)
         {
-            xSuccess = bool.Parse(pWWW.data);
+            xSuccess = bool.TryParse(pWWW.data, out xSuccess) && xSuccess;
             if(!xSuccess)
             {
                 Debug.Log("Post Score Fail: Server returned false");
@@ -219,10 +219,10 @@ public class Leaderboards : MonoBehaviour {
     #region GetScores
     public void GetScores(string pLeaderboard, GetType pGetType, Action<bool, LeaderboardData[]> pCallback = null)
     {
-        __get = pCallback;
-
         if (Application.internetReachability != NetworkReachability.NotReachable && getting == false)
         {
+            __get = pCallback;
+
             WWWForm xRequest = new WWWForm();
 
             //leaderboard
@@ -247,7 +247,7 @@ public class Leaderboards : MonoBehaviour {
             
             getWWW = new WWW((string)(PATH_GET.GetValue((int)pGetType)), xRequest);
         }
-        else if (__get != null) __get(false, null);
+        else if (pCallback != null) pCallback(false, null);
 	}
 
     void GetScores_Update () {

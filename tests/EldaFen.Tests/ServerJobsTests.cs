@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -18,6 +19,7 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 {
 	readonly GameServer server = new GameServer();
 	readonly JM_Config config;
+	readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
 	public ServerJobsTests()
 	{
@@ -34,6 +36,8 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 		EngineHost.Platform = RuntimePlatform.LinuxPlayer;
 		EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		EngineHost.Server = null;
+		AndroidJavaObject.answers.Clear();
+		CultureInfo.CurrentCulture = culture;
 		server.Stop();
 		base.Dispose();
 	}
@@ -85,6 +89,13 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 		Assert.Equal(new[] { true, true }, posted);
 		Assert.Equal(new[] { "fb-1 70 Ann", "fb-2 60 Bob" }, global.Select(r => r.user_id + " " + r.score + " " + r.uname));
 		Assert.Equal(new[] { "fb-1 70 Ann" }, friends.Select(r => r.user_id + " " + r.score + " " + r.uname));
+
+		// A second request while one is out is refused; the first still gets its answer.
+		List<string> answers = new List<string>();
+		boards.GetScores("Park 1 0", Leaderboards.GetType.Global, (ok, d) => answers.Add("first " + ok));
+		boards.GetScores("Park 1 0", Leaderboards.GetType.Global, (ok, d) => answers.Add("second " + ok));
+		StepUntil(() => answers.Count == 2);
+		Assert.Equal(new[] { "second False", "first True" }, answers);
 	}
 
 	[Fact]
@@ -138,6 +149,15 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 
 		EmailServer.DistributePromotionEmails("{\"name\":\"Cy\"}");
 		Assert.Contains("Wrong JSON data type", log);
+
+		// A batch with fewer codes than emails: the distribution ends at the last code.
+		server.PromotionCodes[4] = new List<JsonObject> { new JsonObject { ["promotion_code"] = "PROMO-4-001", ["batch_no"] = 4, ["published"] = false } };
+		EmailServer.GenerateMailingList(7, 4);
+		StepUntil(() => EmailServer.promotionCodesList.Count == 1);
+		IEnumerator distribution = EmailServer.DistributePromotionEmailsWithDelay();
+		while (distribution.MoveNext()) { }
+		StepUntil(() => server.Mails.Count == 3);
+		Assert.Equal("ann@mail.example PROMO-4-001", server.Mails[2]["to_email"] + " " + server.Mails[2]["promotion_code"]);
 	}
 
 	[Fact]
@@ -155,6 +175,7 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 		Assert.Equal(new[] { "Ann", "ann@mail.example", JM_Config.GenericUserID, "n/a" }, new[] { profile.Name, profile.Email, profile.GenericID, profile.DeviceIDIOS });
 		Assert.Equal(7, profile.DeveloperID);
 		Assert.Equal(2.0, usage["plays"]);
+		Assert.Equal("ann@fb.example", (string)server.Profiles[JM_Config.GenericUserID]["facebook_email"]);
 	}
 
 	[Fact]
@@ -201,6 +222,18 @@ public class ServerJobsTests : EldaFen.Tests.TestHost
 		JM_MobileSocialPlugins.Initialise("project-1", "EldaFen");
 		JM_MobileSocialPlugins.GCM_Register("sender-1");
 		Assert.EndsWith("SoldeRixSocial.instance.GCM_Register(sender-1)", AndroidJavaObject.calls.Last());
+
+		AndroidJavaObject.answers["GetDeviceID"] = "dev-1";
+		AndroidJavaObject.answers["IsAppInstalled"] = true;
+		Assert.Equal("dev-1", JM_MobileSocialPlugins.GetDeviceID());
+		Assert.True(JM_MobileSocialPlugins.IsAppInstalled("com.example.app"));
+		AndroidJavaObject.answers["ReturnInstanceString"] = "text";
+		AndroidJavaObject.answers["ReturnInstanceInt"] = 3;
+		Assert.Equal("text", JM_MobileSocialPlugins.ReturnInstanceString());
+		Assert.Equal(3, JM_MobileSocialPlugins.ReturnInstanceInt());
+		AndroidJavaObject.answers["GetCurAppVersion"] = "2.5";
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		Assert.Equal(2.5, JM_MobileSocialPlugins.GetCurAppVersion());
 	}
 
 	[Fact]

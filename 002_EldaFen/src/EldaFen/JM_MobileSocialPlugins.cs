@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
  
 namespace EldaFen{
 /// <summary>
@@ -43,11 +44,11 @@ public class JM_MobileSocialPlugins
 		return pluginExample.CallStatic<int>("ReturnInt");
 	}
 	public static string ReturnInstanceString(){
-		AndroidJavaClass pluginExample = new AndroidJavaClass("com.NorlaTor.SoldeRixSocial.TestPlugins");
+		AndroidJavaObject pluginExample = new AndroidJavaObject("com.NorlaTor.SoldeRixSocial.TestPlugins");
 		return pluginExample.Call<string> ("ReturnInstanceString");
 	}
 	public static int ReturnInstanceInt(){
-		AndroidJavaClass pluginExample = new AndroidJavaClass("com.NorlaTor.SoldeRixSocial.TestPlugins");
+		AndroidJavaObject pluginExample = new AndroidJavaObject("com.NorlaTor.SoldeRixSocial.TestPlugins");
 		return pluginExample.Call<int> ("ReturnInstanceInt");
 	}
 	
@@ -75,7 +76,7 @@ public class JM_MobileSocialPlugins
 
 		double fRetVal = 1.0;
 
-		if ( double.TryParse( retVal, out fRetVal ) ) {
+		if ( double.TryParse( retVal, NumberStyles.Float, CultureInfo.InvariantCulture, out fRetVal ) ) {
 			// Converted Sucessfully			
 			return fRetVal;
 		}
@@ -177,15 +178,12 @@ public class JM_MobileSocialPlugins
 
 		string strReturn = string.Empty;
 
-		// The Java call is posted to the UI thread through activity.
-		activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
-		                                                       {
-			try {	
-				strReturn = _androidPlugin.Call<string>(methodName);
-			}catch(Exception e){
-				Debug.Log("Error : " + e.Message);
-			}
-		}));
+		// The Java call runs on this thread, so its answer is there to return.
+		try {	
+			strReturn = _androidPlugin.Call<string>(methodName);
+		}catch(Exception e){
+			Debug.Log("Error : " + e.Message);
+		}
 		
 		return strReturn;
 	}
@@ -198,14 +196,11 @@ public class JM_MobileSocialPlugins
 
 		bool bCorrect = false;
 		
-		activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
-		                                                       {
-			try{				
-				bCorrect = _androidPlugin.Call<bool>(methodName);
-			}catch(Exception e){
-				Debug.Log("Error : " + e.Message);
-			}
-		}));		
+		try{				
+			bCorrect = _androidPlugin.Call<bool>(methodName);
+		}catch(Exception e){
+			Debug.Log("Error : " + e.Message);
+		}		
 		
 		return bCorrect;	
 	}
@@ -219,14 +214,11 @@ public class JM_MobileSocialPlugins
 
 		bool bCorrect = false;
 		
-		activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
-		                                                       {
-			try{				
-				bCorrect = _androidPlugin.Call<bool>(methodName, params1);
-			}catch(Exception e){
-				Debug.Log("Error : " + e.Message);
-			}
-		}));		
+		try{				
+			bCorrect = _androidPlugin.Call<bool>(methodName, params1);
+		}catch(Exception e){
+			Debug.Log("Error : " + e.Message);
+		}		
 		
 		return bCorrect;	
 	}
@@ -239,10 +231,7 @@ public class JM_MobileSocialPlugins
 
 		int bNum = 0;
 		
-		activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
-		                                                       {
-			bNum = _androidPlugin.Call<int>(methodName);
-		}));		
+		bNum = _androidPlugin.Call<int>(methodName);		
 		
 		return bNum;	
 	}
