@@ -345,7 +345,7 @@ public class Avatar : MonoBehaviour
 
 		_rotation					= _transform.rotation;
 		_euler						= _rotation.eulerAngles;
-		_euler.y					= Mathf.Lerp(turnFrom, turnTo, ratio);
+		_euler.y					= Mathf.LerpAngle(turnFrom, turnTo, ratio);
 		_rotation.eulerAngles		= _euler;
 		_transform.rotation			= _rotation;
 

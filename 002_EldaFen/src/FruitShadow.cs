@@ -79,6 +79,11 @@ public class FruitShadow : MonoBehaviour {
 		_transform.position = position;
 	}
 	
+	// MeshFilter.mesh made this copy for the shadow alone, so it goes with it.
+	void OnDestroy() {
+		Destroy( _mesh );
+	}
+	
 	public void Dispose() {
 		Destroy( gameObject );
 	}

@@ -65,8 +65,9 @@ public class GroundRange {
 	public float GetHeight( float pX ) {
 		float ratio = boundX.Ratio( pX );
 		
-		// Scales by Length-1. For example, 4 samples with ratio 0.5 give index 1.
-		int index = (int)Mathf.Floor( ratio * ( heights.Length - 1 ) );
+		// Scales by Length, as Cast does, with ratio 1 on the last sample. For example, 4 samples
+		// with ratio 0.5 give index 2.
+		int index = Mathf.Min( (int)Mathf.Floor( ratio * heights.Length ), heights.Length - 1 );
 		
 		return heights[ index ];
 	}

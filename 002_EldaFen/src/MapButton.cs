@@ -150,6 +150,7 @@ public class MapButton : UIButton
         {
             // Enable the first star.
             starsIndex = 0;
+            starsTime = 0;
             stars[starsIndex].gameObject.SetActive(true);
             // The target is captured before Stars_Lerp(0) shrinks the star, since the star's
             // current scale is its end size.

@@ -155,14 +155,15 @@ public class Player : MonoBehaviour
 	//Clean_______________________________________________________________________________________________________________
 	private void Dispose()
 	{
-		// The dispenser is disposed first, then this object; OnDestroy then removes the state
-		// listener.
+		// The dispenser is disposed first, then the trail at the scene root and this object;
+		// OnDestroy then removes the state listener.
 		if (this.dispenser != null)
 		{
 			this.dispenser.Dispose();
 			this.dispenser = null;
 		}
 		
+		Destroy(this.trail);
 		Destroy(this.gameObject);
 	}
 	
@@ -265,7 +266,7 @@ public class Player : MonoBehaviour
 			
 			IntroOutro sequence = this.outro;
 			sequence.time = 0.0f;
-			sequence.timeTotal = INTRO_TIME;
+			sequence.timeTotal = OUTRO_TIME;
 			sequence.__complete = () =>
 			{
 				this.avatar.animations.Win(null);

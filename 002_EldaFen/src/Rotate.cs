@@ -25,7 +25,7 @@ public class Rotate : MonoBehaviour
 			float OptStep = 1/StepsPerSecond; 	// Sec/per Step
 			
 			if( UseScaleableTime )	t += Time.deltaTime;
-			else					t += Time.fixedDeltaTime;
+			else					t += Time.unscaledDeltaTime;
 						
 			// Catches up several steps after a long frame. At 2 steps per second, each step comes
 			// after 0.5 s.

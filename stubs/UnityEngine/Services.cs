@@ -14,6 +14,8 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float fixedDeltaTime { get { return EngineHost.FrameTime; } }
+		/// <summary>The stand-in has no time scale: the frame's time.</summary>
+		public static float unscaledDeltaTime { get { return deltaTime; } }
 		public static int frameCount { get; internal set; }
 		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 	}
