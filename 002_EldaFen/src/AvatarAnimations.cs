@@ -318,7 +318,8 @@ public class AvatarAnimations : MonoBehaviour
 			callback = new AnimationEvent();
 			callback.functionName = ANIMAION_SETUP[i].method;
 			callback.time = ANIMAION_SETUP[i].time;
-			// Clips are shared assets: another character of the same prefab may have added the event already.
+			// Clips are shared assets: another character of the same prefab may have added the
+			// event already.
 			AnimationClip clip = GetComponent<Animation>()[ANIMAION_SETUP[i].animation].clip;
 			if(!System.Array.Exists(clip.events, e => e.functionName == callback.functionName && e.time == callback.time))
 				clip.AddEvent(callback);

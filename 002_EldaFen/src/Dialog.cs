@@ -110,10 +110,10 @@ public class Dialog : MonoBehaviour {
 			
 			_tweener.Play();
 		}
-		
-		// With no close tweener, and no Animation component or no close clip it can play, Closed runs at once.
 		else if (GetComponent<Animation>()==null || !GetComponent<Animation>().Play(animations.close))
 		{
+			// With no close tweener, and no Animation component or no close clip it can play, Closed
+			// runs at once.
 			Closed();
 		}
 	}
