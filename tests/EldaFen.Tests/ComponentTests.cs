@@ -134,6 +134,19 @@ namespace EldaFen.Tests
 		[Fact]
 		public void AlertScalesInAndClosesOnItsButton()
 		{
+			// A half-second scale tween, found by its name, raising pEvent when it ends.
+			static void Scale(DialogAlert pAlert, string pName, Vector3 pFrom, Vector3 pTo, string pEvent)
+			{
+				TweenerEventedTransform tween = pAlert.gameObject.AddComponent<TweenerEventedTransform>();
+				Build.Init(tween, 0);
+				tween.name = pName;
+				tween.timeTotal = 0.5f;
+				tween.subject = pAlert.gameObject;
+				tween.scaleFrom = pFrom;
+				tween.scaleTo = pTo;
+				tween.eventComplete.name = pEvent;
+			}
+
 			Boot();
 			DialogAlert prefab = EngineHost.Prefab(() =>
 			{
@@ -141,22 +154,8 @@ namespace EldaFen.Tests
 				alert.name = "Alert";
 				alert.depth = new Range(Build.UI_DISTANCE, Build.UI_DISTANCE - 10f);
 				Build.Box(alert.buttonClose, new Vector3(100f, 50f, 1f));
-				TweenerEventedTransform tween = alert.gameObject.AddComponent<TweenerEventedTransform>();
-				Build.Init(tween, 0);
-				tween.name = alert.animations.open;
-				tween.timeTotal = 0.5f;
-				tween.subject = alert.gameObject;
-				tween.scaleFrom = Vector3.zero;
-				tween.scaleTo = Vector3.one;
-				tween.eventComplete.name = "Alert In";
-				TweenerEventedTransform tweenOut = alert.gameObject.AddComponent<TweenerEventedTransform>();
-				Build.Init(tweenOut, 0);
-				tweenOut.name = alert.animations.close;
-				tweenOut.timeTotal = 0.5f;
-				tweenOut.subject = alert.gameObject;
-				tweenOut.scaleFrom = Vector3.one;
-				tweenOut.scaleTo = Vector3.zero;
-				tweenOut.eventComplete.name = "Alert Out";
+				Scale(alert, alert.animations.open, Vector3.zero, Vector3.one, "Alert In");
+				Scale(alert, alert.animations.close, Vector3.one, Vector3.zero, "Alert Out");
 				return alert.gameObject;
 			}).GetComponent<DialogAlert>();
 			GlobalReference.dialogs.dialogs = new Dialog[] { prefab };
