@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.IO;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class name_and_position : MonoBehaviour {
@@ -25,23 +24,23 @@ public class name_and_position : MonoBehaviour {
 			float objRotZ = this.gameObject.transform.GetChild(i).localRotation.eulerAngles.z;
 			float objRotY = this.gameObject.transform.GetChild(i).localRotation.eulerAngles.y;
 			var objScale = this.gameObject.transform.GetChild(i).localScale;
-			writer.WriteLine((((((((((((((((((((((("Objekt-ID: " + objID)
-			+ ", Objektname: ")
-			+ objName)
-			+ ", Objekt-Position (x,y,z): (")
-			+ objPosX)
-			+ ",")
-			+ objPosZ)
-			+ ",")
-			+ objPosHeight)
-			+ "), Objekt-Rotation (x,y,z): (")
-			+ objRotX)
-			+ ",")
-			+ objRotZ)
-			+ ",")
-			+ objRotY)
-			+ "), Objekt-Skalierung (x,y,z): ")
-			+ objScale)))))));
+			writer.WriteLine("Objekt-ID: " + objID
+			+ ", Objektname: "
+			+ objName
+			+ ", Objekt-Position (x,y,z): ("
+			+ objPosX
+			+ ","
+			+ objPosZ
+			+ ","
+			+ objPosHeight
+			+ "), Objekt-Rotation (x,y,z): ("
+			+ objRotX
+			+ ","
+			+ objRotZ
+			+ ","
+			+ objRotY
+			+ "), Objekt-Skalierung (x,y,z): "
+			+ objScale);
 			writer.WriteLine("--------------------");
 			writer.WriteLine("\t\t\t\t");
 			writer.WriteLine("\t\t\t\t");

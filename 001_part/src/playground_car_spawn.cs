@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class playground_car_spawn : MonoBehaviour {
@@ -51,9 +50,9 @@ public class playground_car_spawn : MonoBehaviour {
 	}
 
 	public virtual IEnumerator place_car(GameObject car_selected) {
-		yield return new WaitForSeconds((Random.Range(1f, 15f)));
-		GameObject generatedObject = (GameObject)Instantiate(car_selected, transform.position, transform.rotation);
-		((disable_on_start)(generatedObject.GetComponent(typeof(disable_on_start)))).enabled = false;
+		yield return new WaitForSeconds(Random.Range(1f, 15f));
+		GameObject generatedObject = Instantiate(car_selected, transform.position, transform.rotation);
+		generatedObject.GetComponent<disable_on_start>().enabled = false;
 		// A car lives 11 seconds, then the next one is queued, so at most one exists at a time.
 		yield return new WaitForSeconds(11);
 		Destroy(generatedObject);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class rescale_lightmap_index : MonoBehaviour {
@@ -36,7 +35,7 @@ public class rescale_lightmap_index : MonoBehaviour {
 		}
 		else
 		{
-			print((("Ungültiger Environment-Wert für " + this.gameObject.name) + "! Muss zwischen 0 und 3 liegen!"));
+			print("Ungültiger Environment-Wert für " + this.gameObject.name + "! Muss zwischen 0 und 3 liegen!");
 		}
 	}
 	public virtual void Main() {
