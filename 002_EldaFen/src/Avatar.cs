@@ -474,7 +474,7 @@ public class Avatar : MonoBehaviour
 		// Loads the prefab named after the character under CHARACTER_PATH. If no such resource
 		// exists, Resources.Load returns null.
 		GameObject assetPrefab	= Resources.Load(CHARACTER_PATH + pCharacter.ToString()) as GameObject;
-		GameObject assetObj		= Instantiate(assetPrefab) as GameObject;
+		GameObject assetObj		= Instantiate(assetPrefab);
 		
 		return assetObj.GetComponent<Avatar>();
 	}

@@ -40,7 +40,7 @@ public class DataPlayer {
 		System.Collections.Generic.List<string>	friends = new System.Collections.Generic.List<string>();
         LitJson.JsonData graphData = pGraphData as LitJson.JsonData;
         System.Collections.Generic.Dictionary<string, object> dictData = pGraphData as System.Collections.Generic.Dictionary<string, object>;
-        if ((object)dictData != null) {
+        if (dictData != null) {
             System.Collections.Generic.List<object> metroData = dictData["data"] as System.Collections.Generic.List<object>;
             for (int i = 0; i < metroData.Count; i++) {
                 System.Collections.Generic.Dictionary<string, object> metroUserData = metroData[i] as System.Collections.Generic.Dictionary<string, object>;

@@ -24,7 +24,7 @@ public class Environment : MonoBehaviour
 	{
 		DataLevelEnvironment data = GlobalReference.data.levels.level.environment;
 		
-		GameObject scenery = Instantiate(Resources.Load(data.path) as GameObject, data.offset, Quaternion.Euler(0f, data.rotation, 0f)) as GameObject;
+		GameObject scenery = Instantiate(Resources.Load(data.path) as GameObject, data.offset, Quaternion.Euler(0f, data.rotation, 0f));
 		scenery.transform.parent = transform;
 		
 		container = scenery.GetComponent<EnvironmentContainer>();

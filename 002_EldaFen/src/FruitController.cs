@@ -677,7 +677,7 @@ public class FruitController : MonoBehaviour {
 
 	private void Ring() {
 		GameObject _oPrefab = Resources.Load("FruitFXRing", typeof(GameObject)) as GameObject;				
-		ring = Instantiate(_oPrefab, transform.position, Quaternion.identity) as GameObject;
+		ring = Instantiate(_oPrefab, transform.position, Quaternion.identity);
 		ring.transform.parent = transform;
 		ring.transform.localPosition = fruitObj.transform.localPosition;
 

@@ -83,7 +83,7 @@ public class GameDialog_Achievements : Dialog
 		DataAchievement[] array = GlobalReference.achievements.GetUnawarded();
 		for(int i = 0; i < array.Length; i++)
 		{
-			GameDialog_Achievements_Item item = (GameObject.Instantiate(listItemSource, Vector3.zero, Quaternion.identity) as GameObject).GetComponent<GameDialog_Achievements_Item>();
+			GameDialog_Achievements_Item item = GameObject.Instantiate(listItemSource, Vector3.zero, Quaternion.identity).GetComponent<GameDialog_Achievements_Item>();
 			item.transform.parent = listContent.transform;
 			item.transform.localPosition = new Vector3(i * ITEM_SPACING, 0f, -2f);
 			item.transform.localScale = Vector3.one;

@@ -57,7 +57,7 @@ public class GameDialog_Achievements_Item : MonoBehaviour
 		// The path comes from the achievement's index, so index 3 loads
 		// "Icons/Achievements/Icon_3". A missing prefab makes Instantiate throw.
 		GameObject iconResource = Resources.Load("Icons/Achievements/Icon_" + index) as GameObject;
-		icon = GameObject.Instantiate(iconResource, Vector3.zero, Quaternion.identity) as GameObject;
+		icon = GameObject.Instantiate(iconResource, Vector3.zero, Quaternion.identity);
 		icon.transform.parent = iconSlot.transform;
 		icon.transform.localPosition = Vector3.zero;
 		description.SetText(Localisation.instance.GetText(data.name).ToUpper() + "\n" + Localisation.instance.GetText(data.description).ToUpper());

@@ -48,7 +48,7 @@ public class GameDialog_Fail : Dialog
 
 		// Prefab path is CHARACTER_PATH plus the player's character name.
 		GameObject avatarResource = Resources.Load(CHARACTER_PATH + GlobalReference.data.player.character) as GameObject;
-		GameObject avatar = GameObject.Instantiate(avatarResource, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 180f, 0f)) as GameObject;
+		GameObject avatar = GameObject.Instantiate(avatarResource, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 180f, 0f));
 		// Setting parent keeps the world transform and rewrites localScale. Saving and restoring
 		// it keeps the prefab's own scale under playerRoot.
 		Vector3 localScale = avatar.transform.localScale;

@@ -36,7 +36,7 @@ public class GameDialog_Success : Dialog
 
 		// The player's menu character, placed as the Fail dialog places it.
 		GameObject avatarResource = Resources.Load(GameDialog_Fail.CHARACTER_PATH + GlobalReference.data.player.character) as GameObject;
-		GameObject avatar = GameObject.Instantiate(avatarResource, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 180f, 0f)) as GameObject;
+		GameObject avatar = GameObject.Instantiate(avatarResource, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 180f, 0f));
 		Vector3 localScale = avatar.transform.localScale;
 		avatar.transform.parent = playerRoot;
 		avatar.transform.localPosition = Vector3.zero;

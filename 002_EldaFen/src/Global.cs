@@ -128,7 +128,7 @@ public class Global : MonoBehaviour
 	{
 		for(int i = 0; i < startUp.Length; i++)
 		{
-			GameObject sup		= Instantiate(startUp[i]) as GameObject;
+			GameObject sup		= Instantiate(startUp[i]);
 			sup.transform.parent= transform;
 			
 			// ToLower runs before Replace so that the lowercase "(clone)" matches: "Audio(Clone)"
@@ -369,7 +369,7 @@ public class Global : MonoBehaviour
 		if (GlobalReference.global == null)
 		{
 			GameObject prefab		= Resources.Load (RESOURCE_PREFAB) as GameObject;
-			GameObject resource		= Instantiate(prefab) as GameObject;
+			GameObject resource		= Instantiate(prefab);
 			resource.name			= NAME;
 			
 			DontDestroyOnLoad(resource);

@@ -209,7 +209,7 @@ public class HUD : MonoBehaviour
 		Vector3 to = textScore.transform.position;
 		to.z = -5.0f;
 
-		HUDScoreAdd scoreAdd = (Instantiate(scoreAddSource, from, Quaternion.identity) as GameObject).GetComponent<HUDScoreAdd>();
+		HUDScoreAdd scoreAdd = Instantiate(scoreAddSource, from, Quaternion.identity).GetComponent<HUDScoreAdd>();
 		// The parent is set before Init because Init records localPosition as the start of the
 		// flight.
 		scoreAdd.transform.parent = transform;

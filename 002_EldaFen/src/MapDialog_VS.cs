@@ -61,7 +61,7 @@ public class MapDialog_VS : Dialog
 
         // Instantiate the player's character.
         GameObject character = Resources.Load(CHARACTER_PATH + GlobalReference.data.player.character.ToString()) as GameObject;
-        GameObject container = Instantiate(character, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 180f, 0f)) as GameObject;
+        GameObject container = Instantiate(character, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 180f, 0f));
         // Captured before parenting, because assigning a parent keeps the world transform and
         // changes localScale. The prefab scale is restored after parenting.
         Vector3 scale = container.transform.localScale;
@@ -79,7 +79,7 @@ public class MapDialog_VS : Dialog
         for (int i = 0; i < aiCount; i++)
         {
             character = Resources.Load(CHARACTER_PATH + aiCharacters[i].ToString()) as GameObject;
-            container = Instantiate(character, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 180f, 0f)) as GameObject;
+            container = Instantiate(character, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 180f, 0f));
             scale = container.transform.localScale;
 
             // Parent and set position/rotation/scale.

@@ -13,7 +13,7 @@ public class MapMarker : MonoBehaviour
     {
         // Replaced at Start by a clone of source at this position and rotation. Local scale and
         // rotation are copied after reparenting, then the marker destroys itself.
-        MapButton clone = (Instantiate(source.gameObject, transform.position, transform.rotation) as GameObject).GetComponent<MapButton>();
+        MapButton clone = Instantiate(source.gameObject, transform.position, transform.rotation).GetComponent<MapButton>();
         clone.transform.parent = transform.parent;
         clone.transform.localScale = transform.localScale;
         clone.transform.localRotation = transform.localRotation;

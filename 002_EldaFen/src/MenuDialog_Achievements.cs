@@ -37,7 +37,7 @@ public class MenuDialog_Achievements : Dialog
 			// that case.
 			DataPlayerAchievement pPlayerData = GlobalReference.data.player.Achievements_FromType(pData.type);
 			
-			MenuDialog_Achievements_Item pItem = GameObject.Instantiate(itemSource).GetComponent<MenuDialog_Achievements_Item>() as MenuDialog_Achievements_Item;
+			MenuDialog_Achievements_Item pItem = GameObject.Instantiate(itemSource).GetComponent<MenuDialog_Achievements_Item>();
 			pItem.transform.parent = listRoot.transform;
 			// Items are stacked downward 300 units apart, so item 2 sits at y = -600.
 			pItem.transform.localPosition = new Vector3(0, i * SPACING * -1, -1);

@@ -20,7 +20,7 @@ public class MenuDialog_Achievements_Item : MonoBehaviour
 		GameObject iconObj = Resources.Load("Icons/Achievements/Icon_" + pIndex) as GameObject;
 		// Index 3 loads "Icons/Achievements/Icon_3", so one icon prefab per achievement index must
 		// exist.
-		icon = Instantiate(iconObj, Vector3.zero, Quaternion.identity) as GameObject;
+		icon = Instantiate(iconObj, Vector3.zero, Quaternion.identity);
 		
 		icon.transform.parent = iconSlot.transform;
 		icon.transform.localPosition = Vector3.zero;

@@ -185,7 +185,7 @@ public class Player : MonoBehaviour
 		// 1.5 gives y = 1.2 - 1.5 = -0.3, with z staying at -5.
 		Vector3 pos = AVATAR_POSITION + new Vector3(0.0f, 1.2f - height, 0.0f);
 		
-		GameObject go = Instantiate(res, pos, Quaternion.Euler(AVATAR_EULER)) as GameObject;		
+		GameObject go = Instantiate(res, pos, Quaternion.Euler(AVATAR_EULER));		
 		go.transform.localScale = AVATAR_SCALE;
 		go.transform.parent = this.transform;
 		
@@ -193,8 +193,7 @@ public class Player : MonoBehaviour
 		this.avatar.active = false;
 		
 		res = Resources.Load("Fanta") as GameObject;
-		Quaternion r = this.avatar.hand.rotation;
-		this.fanta = Instantiate(res, this.avatar.hand.position, this.avatar.hand.rotation) as GameObject;
+		this.fanta = Instantiate(res, this.avatar.hand.position, this.avatar.hand.rotation);
 		// The tilt is applied in world space; parenting afterwards keeps that pose relative to the
 		// hand.
 		this.fanta.transform.Rotate(new Vector3(0, 0, 52));
@@ -279,7 +278,7 @@ public class Player : MonoBehaviour
 			sequence.positionFrom = this.avatar.transform.position;
 			sequence.positionTo = Player.AVATAR_POSITION;
 			// Puts the end point on the sampled ground height, 0.01 above the surface.
-			sequence.positionTo.y = (float)GroundRange.SampleHeight(sequence.positionTo.x, sequence.positionTo.z, GameGlobal.environment.container.ground) + 0.01f;
+			sequence.positionTo.y = GroundRange.SampleHeight(sequence.positionTo.x, sequence.positionTo.z, GameGlobal.environment.container.ground) + 0.01f;
 			sequence.eularFrom = this.avatar.transform.rotation.eulerAngles;
 			sequence.eularTo = Player.AVATAR_EULER;
 			sequence.scaleFrom = this.avatar.transform.localScale;
@@ -343,7 +342,7 @@ public class Player : MonoBehaviour
 	{
 		GameObject res = Resources.Load("Input/InputTrail_1", typeof(GameObject)) as GameObject;
 		
-		this.trail = Instantiate(res) as GameObject;
+		this.trail = Instantiate(res);
 		// Hidden until the first press.
 		this.trail.SetActive(false);
 	}

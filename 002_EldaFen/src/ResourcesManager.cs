@@ -37,7 +37,7 @@ public class ResourcesManager : MonoBehaviour {
 		if (GameObject.Find ("ManagedResources(Clone)") == null) {		
 
 			if (ManageResources) {			
-				GameObject managedResources = Instantiate (ManageResources) as GameObject;
+				GameObject managedResources = Instantiate (ManageResources);
 				DontDestroyOnLoad(managedResources);
 			}
 				
