@@ -517,7 +517,7 @@ public class DataPlayer {
         get {
             // Index 0 gives "Level_1" and -1 gives "Level_TUTORIAL". analyticsLevel then appends
             // "_" and the difficulty name.
-            string levelName = (GlobalReference.data.levels.levelIndex == -1) ? "TUTORIAL" : (GlobalReference.data.levels.levelIndex + 1).ToString();
+            string levelName = (GlobalReference.data.levels.levelIndex == DataLevels.LEVEL_TUTORIAL_INDEX) ? "TUTORIAL" : (GlobalReference.data.levels.levelIndex + 1).ToString();
             return "Level_" + levelName;
         }
     }

@@ -279,7 +279,7 @@ public class FruitController : MonoBehaviour {
 		// AI fruit goes to layer 2 while falling. Player fruit doubles its radius now, and AI
 		// fruit doubles it on landing, so each is doubled once per Fall.
 		if (dispencer.ownerType == Dispenser.OwnerType.AI) {
-			gameObject.layer = 2;
+			gameObject.layer = GlobalReference.LAYER_IGNORE_RAYCAST;
 		} else {
 			(GetComponent<Collider>() as SphereCollider).radius *= 2f;
 		}
@@ -346,7 +346,7 @@ public class FruitController : MonoBehaviour {
 		if (dispencer.ownerType == Dispenser.OwnerType.AI) {
 			(GetComponent<Collider>() as SphereCollider).radius *= 2f;
 		}
-		gameObject.layer = 10;
+		gameObject.layer = GlobalReference.LAYER_FRUIT;
 
 		GameGlobal.tutorials.Swipe_Trigger(this);
 	}
@@ -482,7 +482,7 @@ public class FruitController : MonoBehaviour {
 	private void Throw() {
 		UnSlot();
 
-		gameObject.layer	= 10;
+		gameObject.layer	= GlobalReference.LAYER_FRUIT;
 
 		// The fruit is detached so the world positions written by the tween are not moved by the
 		// old parent.
@@ -828,6 +828,6 @@ public class FruitController : MonoBehaviour {
 		transform.localPosition = Vector3.zero;	
 		fruitState = FruitState.isPickedUp;
 
-		gameObject.layer = 2;	//<--- prevents it from hitting our woman after its been picked up
+		gameObject.layer = GlobalReference.LAYER_IGNORE_RAYCAST;	//<--- prevents it from hitting our woman after its been picked up
 	}
 }

@@ -313,7 +313,7 @@ public class GameManager : MonoBehaviour {
 	//! Achievements Evaluation
 	void Achievements_Check() {
 		// A levelIndex of -1 skips all achievement checks.
-		if( GlobalReference.data.levels.levelIndex != -1 ) {
+		if( GlobalReference.data.levels.levelIndex != DataLevels.LEVEL_TUTORIAL_INDEX ) {
 			for( int i = 0; i < GlobalReference.data.achievements.achievements.Length; i++ ) {
 				bool unlocked = false;
 				
@@ -438,8 +438,8 @@ public class GameManager : MonoBehaviour {
 	}
 	
 	bool Achievements_AllBonusLevels_Check( DataAchievement pAchievement ) {
-		// Uses a fixed threshold of 6 and ignores evaluationCount.
-		return GlobalReference.data.player.Progression_BonusLevelsPlayed() >= 6;
+		// Uses the fixed LEVEL_BONUS_COUNT threshold and ignores evaluationCount.
+		return GlobalReference.data.player.Progression_BonusLevelsPlayed() >= DataLevels.LEVEL_BONUS_COUNT;
 	}
 	
 	bool Achievements_CharacterUnlock_Check( DataAchievement pAchievement ) {

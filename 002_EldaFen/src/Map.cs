@@ -277,9 +277,9 @@ public class Map : MonoBehaviour
                 stepTime = 0f;
                 Step_Lerp(1f);
                 stepState++;
-                // 5 is StepState.Done. Reaching it finishes this level and moves on to the next
-                // delta entry.
-                if ((int)stepState >= 5)
+                // Reaching StepState.Done finishes this level and moves on to the next delta
+                // entry.
+                if (stepState >= StepState.Done)
                 {
                     stepIndex++;
                     if (stepIndex >= progressionDelta.Count)

@@ -75,7 +75,7 @@ public class PowerupController : MonoBehaviour
 		{
 			// Only contact with layer 8 lands it. Once it leaves the falling state, later
 			// collisions change nothing.
-			if(collisionObject.layer == 8)
+			if(collisionObject.layer == GlobalReference.LAYER_FLOOR)
 			{
 				GetComponent<Rigidbody>().isKinematic = true;
 				powerupState = PowerupState.isReadyToPickUp;
