@@ -351,7 +351,6 @@ public class AI : MonoBehaviour
 	private FruitController FindClosestFruit() 
 	{
 		float		xDelta;
-		float		xClosest		= 0					;
 		FruitController		closestFruit	= null				;
 		// Fruit 100 or more units away along x is never chosen. On a tie, the earlier fruit is
 		// kept.

@@ -110,7 +110,7 @@ public class AIManager : MonoBehaviour
 
 	public Vector3 TargetFromUnit(float pUnitX, float pUnitZ, Vector3 pFrom)
 	{
-		float 	zDepth, xFinal;
+		float 	zDepth;
 		Vector3 to;
 		Vector3 final		= new Vector3();
 		float 	distance	= float.MaxValue;

@@ -378,7 +378,7 @@ public class AvatarAnimations : MonoBehaviour
 
 	private void Event_Audio_Step(AnimationEvent animEvent)
 	{
-		AudioPlayer player = global::GameGlobal.audio.PlayClip("Step", "SFX");
+		global::GameGlobal.audio.PlayClip("Step", "SFX");
 	}
 	#endregion
 }

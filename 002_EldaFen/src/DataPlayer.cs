@@ -129,18 +129,15 @@ public class DataPlayer {
     public int Progression_HighestCompletedIndex(Character pCharacter)
     {
         int completedIndex = -1;
-        bool complete = false;
         Difficulty characterDifficulty = GlobalReference.data.characters.GetDifficulty(pCharacter);
         for (int i = 0; i < GlobalReference.data.levels.levelCount; i++)
         {
-            complete = false;
             for (int j = 0; j < this.progression.Count; j++)
             {
                 Difficulty progressionDifficulty = GlobalReference.data.characters.GetDifficulty(this.progression[j].character);
                 if (characterDifficulty == progressionDifficulty) {
                     if (this.progression[j].levelName == GlobalReference.data.levels.levels[i].name)
                     {
-                        complete = true;
                         completedIndex = i;
                         break;
                     }

@@ -35,7 +35,6 @@ public class FruitManager : MonoBehaviour {
 
 	public FruitController Create(Fruit pFruit) {
 		// A fruit not listed in the level throws KeyNotFoundException from the dictionary indexer.
-		FruitController _oObject = Instantiate(fruit[pFruit]).GetComponent<FruitController>();
-		return _oObject;
+		return Instantiate(fruit[pFruit]).GetComponent<FruitController>();
 	}
 }

@@ -145,7 +145,6 @@ public class InputColliderTouchDragger : MonoBehaviour
 	{
 		bool resetFinishedX = false;
 		bool resetFinishedY = false;
-		float a = 0;
 		// Starts from the transform, so the slide and spring carry on from wherever the drag left
 		// the target.
 		_position = _transform.position;

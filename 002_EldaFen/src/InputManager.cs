@@ -189,7 +189,6 @@ public class InputManager
 	private static void Collider_SetStack (Camera pCamera)
 	{
 		Init();
-		int i;
 		InputColliderTouchStack item = Collider_FindStack(pCamera);
 		if (item == null)
 		{

@@ -61,7 +61,7 @@ public class JM_ParseConnector : MonoBehaviour
 	{
 		// Callbacks run inside the task continuation, which is not necessarily Unity's main
 		// thread.
-		Task signUpTask = user.SignUpAsync().ContinueWith(task => 
+		user.SignUpAsync().ContinueWith(task => 
 		{
 		    // Cancellation is checked before faults, so a cancelled sign-up never reaches
 		    // ShowParseError.

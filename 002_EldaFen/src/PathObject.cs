@@ -10,12 +10,12 @@ public class PathObject : MonoBehaviour
     public virtual void Make()
     {
         int i;
-        List<Vector3> vector3S = new List<Vector3>();
+        List<Vector3> positions = new List<Vector3>();
         for (i = 0; i < points.Length; i++)
         {
-            vector3S.Add(points[i].position);
+            positions.Add(points[i].position);
         }
-        path = vector3S.ToArray();
+        path = positions.ToArray();
     }
     
     /// <summary>
@@ -24,12 +24,10 @@ public class PathObject : MonoBehaviour
     /// </summary>
     public virtual Vector3 Lerp(float pRatio)
     {
-        Vector3 vector3;
-        int num = (int)Mathf.Floor((float)(path.Length - 1) * pRatio);
-        int num1 = (int)Mathf.Ceil((float)(path.Length - 1) * pRatio);
-        float single = (float)((path.Length - 1) * pRatio) - (float)num;
-        vector3 = Vector3.Lerp(path[num], path[num1], single);
-        return vector3;
+        int fromIndex = (int)Mathf.Floor((path.Length - 1) * pRatio);
+        int toIndex = (int)Mathf.Ceil((path.Length - 1) * pRatio);
+        float blend = (path.Length - 1) * pRatio - fromIndex;
+        return Vector3.Lerp(path[fromIndex], path[toIndex], blend);
     }
     
     public virtual float Distance()

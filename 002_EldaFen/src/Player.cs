@@ -382,8 +382,7 @@ public class Player : MonoBehaviour
 		float targetZ = pFrom.z - pEnemyDepth;
 		float zTimes = pUnitX / pUnitZ;
 		float targetX = pFrom.x - (zTimes * targetZ);
-		Vector3 v = new Vector3(targetX, 0.0f, pEnemyDepth);
-		return v;
+		return new Vector3(targetX, 0.0f, pEnemyDepth);
 	}
 	
 	private void Input_Update()

@@ -67,24 +67,21 @@ public class TutorialManager : MonoBehaviour
 	//Hud-Check_________________________________________________________________________________________
 	public bool Check_HUD_Intro()
 	{
-		bool flag = true;
-		if (GlobalReference.data.levels.level.tutorial == DataLevel.LevelTutorial.Basic)
-			flag = false;
-		return flag;
+		return GlobalReference.data.levels.level.tutorial != DataLevel.LevelTutorial.Basic;
 	}
 	
 	
 	//Enemy Check_______________________________________________________________________________________
 	public bool Check_AI_GameState_Play()
 	{
-		bool flag = true;
+		bool allowed = true;
 		// Keeps the AI out of normal play while any tutorial step runs on Basic levels.
 		if (GlobalReference.data.levels.level.tutorial == DataLevel.LevelTutorial.Basic)
 		{
 			if (this.active == true && (this.type == TutorialManager.Type.Swipe || this.type == TutorialManager.Type.Defend || this.type == TutorialManager.Type.Wipe))
-				flag = false;
+				allowed = false;
 		}
-		return flag;
+		return allowed;
 	}
 	
 	

@@ -325,7 +325,7 @@ namespace EldaFen
 				ArrayList jsonArray = (ArrayList)MiniJSONL.jsonDecode(www.text);
 
 				foreach (Hashtable item in jsonArray) {
-					GamerProfile gp = new GamerProfile(item);
+					new GamerProfile(item);
 				}
 			}
 			

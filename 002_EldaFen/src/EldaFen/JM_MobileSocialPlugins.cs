@@ -229,11 +229,7 @@ public class JM_MobileSocialPlugins
 			return 0;
 
 
-		int bNum = 0;
-		
-		bNum = _androidPlugin.Call<int>(methodName);		
-		
-		return bNum;	
+		return _androidPlugin.Call<int>(methodName);
 	}
 	
 
@@ -244,11 +240,7 @@ public class JM_MobileSocialPlugins
 			return 1.0f;
 
 
-		double retVal = 0.0f;
-
-		retVal = _androidPlugin.Call<double> (methodName, params1);
-
-		return retVal;
+		return _androidPlugin.Call<double> (methodName, params1);
 	}
 
 	static string CallJavaMethodStringWithParams(string methodName, string params1){ 
@@ -258,11 +250,7 @@ public class JM_MobileSocialPlugins
 			return "1.0";
 
 
-		string retVal = "1.0";
-
-		retVal = _androidPlugin.Call<string> (methodName, params1);
-
-		return retVal;
+		return _androidPlugin.Call<string> (methodName, params1);
 	}
 }
 }

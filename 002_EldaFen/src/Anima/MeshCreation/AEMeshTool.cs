@@ -313,17 +313,16 @@ namespace Anima.MeshCreation
 				int x = i % (w + 1);
 				int z = i / (w + 1 );
 				// Vertex i sits at column i % (w+1) and row i / (w+1), and rows run toward -z.
-				Vector3 v = new Vector3(x * cellSize.x, 0, z * -cellSize.z);
-				vertices[i] = v;
+				vertices[i] = new Vector3(x * cellSize.x, 0, z * -cellSize.z);
 				UV[i] = new Vector2(x / (w + 1f), z / (h + 1f));
 			}
 			// triangles
 			for (int i = 0; i < cellCount; i++) {
 				// Index of the cell's top-left vertex. For w = 2, cell 1 gives 1, so its triangles
 				// are 1-2-5 and 1-5-4.
-				int part2 = i % w + i / w * (w + 1);
-				triangles[i * 6] = part2; triangles[i * 6 + 1] = part2 + 1; triangles[i * 6 + 2] = part2 + (w + 2);
-				triangles[i * 6 + 3] = part2; triangles[i * 6 + 4] = part2 + (w + 2); triangles[i * 6 + 5] = part2 + (w + 1);
+				int topLeft = i % w + i / w * (w + 1);
+				triangles[i * 6] = topLeft; triangles[i * 6 + 1] = topLeft + 1; triangles[i * 6 + 2] = topLeft + (w + 2);
+				triangles[i * 6 + 3] = topLeft; triangles[i * 6 + 4] = topLeft + (w + 2); triangles[i * 6 + 5] = topLeft + (w + 1);
 			}
 
 			return new Mesh() { vertices = vertices, triangles = triangles, uv = UV };
