@@ -118,10 +118,10 @@ public class AI : MonoBehaviour
 	{
 		state = State.throwing;
 
-		float diffiultyThrowSpeedAdd = GlobalReference.data.game.diffiucltyThrowSpeedAdd[(int)GlobalReference.data.player.difficulty];
+		float difficultyThrowSpeedAdd = GlobalReference.data.game.diffiucltyThrowSpeedAdd[(int)GlobalReference.data.player.difficulty];
 		// For example, a throwSpeed roll of 1.2 on fruit speed 5 with a difficulty add of 1 gives
 		// 7.
-		float speed = data.throwSpeed.Random() * fruit.data.speed + diffiultyThrowSpeedAdd;
+		float speed = data.throwSpeed.Random() * fruit.data.speed + difficultyThrowSpeedAdd;
 
 		avatar.Throw(speed, () =>
 			{

@@ -205,8 +205,8 @@ public class Avatar : MonoBehaviour
 
 			xDelta			= Mathf.Abs(pPosition - _transform.position.x);
 
-			float diffiultyMoveSpeedAdd = GlobalReference.data.game.diffiucltyMoveSpeedAdd[(int)GlobalReference.data.player.difficulty];
-			float speed = ai.data.speedMove.Random() * pSpeedMulti + diffiultyMoveSpeedAdd;
+			float difficultyMoveSpeedAdd = GlobalReference.data.game.diffiucltyMoveSpeedAdd[(int)GlobalReference.data.player.difficulty];
+			float speed = ai.data.speedMove.Random() * pSpeedMulti + difficultyMoveSpeedAdd;
 
 			moveTime		= 0.0f;
 			// For example, 3 units at speed 1.5 take 2 s. A zero distance finishes on the first

@@ -76,7 +76,7 @@ public class AvatarAnimations : MonoBehaviour
 	/// (0.1 s and 0.5 s). The normal pickup completes at 1.3 s; the slow one completes at 50/30,
 	/// about 1.667 s.
 	/// </summary>
-	private static readonly AnimationEventSetup[] ANIMAION_SETUP = new AnimationEventSetup[]
+	private static readonly AnimationEventSetup[] ANIMATION_SETUP = new AnimationEventSetup[]
 	{
 		new AnimationEventSetup("Event_Pickup_Collect", 0.4f, ANIMATION_PICKUP),
 		new AnimationEventSetup("Event_Pickup_Collect", 0.4f, ANIMATION_PICKUP_SLOW),
@@ -248,9 +248,9 @@ public class AvatarAnimations : MonoBehaviour
 	public void Pickup(bool pHeavy, float pSpeed)
 	{
 		_animation.Stop();
-		string pAnimation = pHeavy ? ANIMATION_PICKUP_SLOW : ANIMATION_PICKUP;
-		_animation[pAnimation].speed = pSpeed;
-		_animation.Play(pAnimation);
+		string pickupAnimation = pHeavy ? ANIMATION_PICKUP_SLOW : ANIMATION_PICKUP;
+		_animation[pickupAnimation].speed = pSpeed;
+		_animation.Play(pickupAnimation);
 	}
 
 	public void Dizzy()
@@ -313,14 +313,14 @@ public class AvatarAnimations : MonoBehaviour
 	private void Events_Set()
 	{
 		AnimationEvent callback;
-		for(int i = 0; i < ANIMAION_SETUP.Length; i++)
+		for(int i = 0; i < ANIMATION_SETUP.Length; i++)
 		{
 			callback = new AnimationEvent();
-			callback.functionName = ANIMAION_SETUP[i].method;
-			callback.time = ANIMAION_SETUP[i].time;
+			callback.functionName = ANIMATION_SETUP[i].method;
+			callback.time = ANIMATION_SETUP[i].time;
 			// Clips are shared assets: another character of the same prefab may have added the
 			// event already.
-			AnimationClip clip = GetComponent<Animation>()[ANIMAION_SETUP[i].animation].clip;
+			AnimationClip clip = GetComponent<Animation>()[ANIMATION_SETUP[i].animation].clip;
 			if(!System.Array.Exists(clip.events, e => e.functionName == callback.functionName && e.time == callback.time))
 				clip.AddEvent(callback);
 		}

@@ -34,16 +34,16 @@ public class DataAchievements
     public int IndexFromType(DataAchievement.Type pAchievementType)
     {
         int                     i;
-        int                     achievement = -1;
+        int                     index = -1;
         
         for (i = 0; i < achievements.Length; i++)
         {
             if (achievements[i].type == pAchievementType)
             {
-                achievement = i;
+                index = i;
                 break;
             }
         }
-        return achievement;
+        return index;
     }
 }

@@ -444,16 +444,16 @@ public class DataPlayer {
     /// </summary>
     public DataPlayerAchievement Achievements_FromType(DataAchievement.Type pAchievementType)
     {
-        DataPlayerAchievement achievemnetType = null;
+        DataPlayerAchievement achievement = null;
         for (int i = 0; i < this.achievements.Count; i++)
         {
             if (this.achievements[i].type == pAchievementType)
             {
-                achievemnetType = this.achievements[i];
+                achievement = this.achievements[i];
                 break;
             }
         }
-        return achievemnetType;
+        return achievement;
     }
     
     #endregion

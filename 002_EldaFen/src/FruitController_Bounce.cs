@@ -12,7 +12,7 @@ public class FruitController_Bounce : FruitController {
 	private Vector3 bounceFrom;
 	private Vector3 bounceTo;
 
-	private float bounceHight;
+	private float bounceHeight;
 
 	protected override void Throw_Lerp(float pRatio) {
 		// The base arc reaches its end at pRatio 1/1.4, about 0.714.
@@ -25,7 +25,7 @@ public class FruitController_Bounce : FruitController {
 				// The hop goes 1 to 3 units left or right, chosen at random.
 				bounceTo	= bounceFrom + new Vector3(Random.value > 0.5f ? Random.Range(1f, 3f) : Random.Range(-1f, -3f), 0f, 0f);
 
-				bounceHight	= 1f;
+				bounceHeight	= 1f;
 
 				bouncing	= true;
 			}
@@ -35,7 +35,7 @@ public class FruitController_Bounce : FruitController {
 			_ratio = (_ratio - 1f) / (BOUNCE_RATIO - 1);
 
 			throwPosition = Vector3.Lerp(bounceFrom, bounceTo, _ratio);
-			throwPosition.y += Mathf.Sin(Mathf.PI*_ratio) * bounceHight;
+			throwPosition.y += Mathf.Sin(Mathf.PI*_ratio) * bounceHeight;
 			
 			//apply
 			transform.position = throwPosition;

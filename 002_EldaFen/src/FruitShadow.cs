@@ -9,7 +9,7 @@ public class FruitShadow : MonoBehaviour {
 	const float GROUND_HEIGHT = 0.01f;
 	
 	FruitController fruit;
-	Transform _fruitTransfrom;
+	Transform _fruitTransform;
 	Transform _transform;
 	Vector3 position ;
 	Vector3 scale;
@@ -29,7 +29,7 @@ public class FruitShadow : MonoBehaviour {
 	
 	void Awake() {
 		fruit = transform.parent.GetComponent<FruitController>();
-		_fruitTransfrom = fruit.transform;
+		_fruitTransform = fruit.transform;
 		_transform = transform;
 	}
 	
@@ -72,7 +72,7 @@ public class FruitShadow : MonoBehaviour {
 		position = _transform.position;
 		// Min keeps the shadow at GROUND_HEIGHT unless the fruit's bottom sinks below ground. For
 		// example, y 0.3 with bottom 0.5 gives -0.19.
-		position.y = Mathf.Min( GROUND_HEIGHT, _fruitTransfrom.position.y - fruit.bottom + GROUND_HEIGHT );
+		position.y = Mathf.Min( GROUND_HEIGHT, _fruitTransform.position.y - fruit.bottom + GROUND_HEIGHT );
 		
 		// Reset every frame so the shadow stays flat whatever the parent's rotation.
 		_transform.rotation = Quaternion.identity;

@@ -115,14 +115,14 @@ public class GameCamera : MonoBehaviour {
 	public void Intro() {
 		tracking = false;
 		intro.time = 0;
-		DataLevelCamera cameraC = GlobalReference.data.game.camera;
+		DataLevelCamera cameraData = GlobalReference.data.game.camera;
 		intro.positionFrom = _transform.position;
 		intro.eularFrom = _transform.rotation.eulerAngles;
 		intro.fovFrom = GetComponent<Camera>().fov;
 		
-		intro.positionTo = new Vector3( 0, cameraC.height, cameraC.distance );
-		intro.eularTo = new Vector3( cameraC.pitch, 0, 0 );
-		intro.fovTo = cameraC.fov;
+		intro.positionTo = new Vector3( 0, cameraData.height, cameraData.distance );
+		intro.eularTo = new Vector3( cameraData.pitch, 0, 0 );
+		intro.fovTo = cameraData.fov;
 		
 		intro.active = true;
 	}

@@ -246,7 +246,7 @@ public class InputManager
 	{
 		int s, i, f;
 		InputColliderTouch c = null;
-		bool allUnpressed = false;
+		bool anyFingerDown = false;
 		
 		if (frame != Time.frameCount)
 		{
@@ -304,13 +304,13 @@ public class InputManager
 				}
 			}
 			
-			// Despite its name, allUnpressed ends true when any supported finger is still down.
-			allUnpressed = allUnpressed || InputHelper.Tap_Down(f);
+			// anyFingerDown ends true when any supported finger is still down.
+			anyFingerDown = anyFingerDown || InputHelper.Tap_Down(f);
 		}
 		
 		// ==============================================================================
 		
-		if (!allUnpressed && colliderIsDown)
+		if (!anyFingerDown && colliderIsDown)
 		{
 			for (s = 0; s < collidersCount; ++s)
 			{
@@ -327,7 +327,7 @@ public class InputManager
 		
 		// ==============================================================================
 		
-		colliderIsDown = allUnpressed;
+		colliderIsDown = anyFingerDown;
 	}
 	
 	public static InputColliderTouch Collider_GetClosest (ref Vector3 pScreenPosition)

@@ -252,11 +252,11 @@ public class MenuDialog_CharacterSelect : Dialog
 	{
 		// The eased value is written straight to y. snapTo may fall outside 0 to 360, since the
 		// euler assignment takes any angle.
-		float ratio = TweenHelper.Ease(snapFrom, snapTo, pRatio, snapEase);
+		float angle = TweenHelper.Ease(snapFrom, snapTo, pRatio, snapEase);
 		
 		_rotation = _transform.rotation;
 		_eular = _rotation.eulerAngles;
-		_eular.y = ratio;
+		_eular.y = angle;
 		_rotation.eulerAngles = _eular;
 		_transform.rotation = _rotation;
 	}
@@ -298,11 +298,11 @@ public class MenuDialog_CharacterSelect : Dialog
 			int nearIndex = 0;
 			for (int i = 0; i < wheelCharacters.Length; i++)
 			{
-				float distX = Mathf.Abs(Mathf.DeltaAngle(180, wheelCharacters[i].transform.rotation.eulerAngles.y));
-				if (distX < nearDistance)
+				float distance = Mathf.Abs(Mathf.DeltaAngle(180, wheelCharacters[i].transform.rotation.eulerAngles.y));
+				if (distance < nearDistance)
 				{
 					nearIndex = i;
-					nearDistance = distX;
+					nearDistance = distance;
 				}
 			}
 

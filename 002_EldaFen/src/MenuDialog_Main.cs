@@ -56,7 +56,7 @@ public class MenuDialog_Main : Dialog
 		buttonPlay.__released += Event_Button_Play;
 		
 		buttonLeaderboards.__released += Event_Button_Leaderboards;
-		buttonAchievements.__released += Event_Button_Achievments;
+		buttonAchievements.__released += Event_Button_Achievements;
 		buttonSettings.__released += Event_Button_Settings;
 		
 		// The Escape key opens the quit confirmation. It is removed in Events_Clear so it does not
@@ -69,7 +69,7 @@ public class MenuDialog_Main : Dialog
 		buttonPlay.__released -= Event_Button_Play;
 		
 		buttonLeaderboards.__released -= Event_Button_Leaderboards;
-		buttonAchievements.__released -= Event_Button_Achievments;
+		buttonAchievements.__released -= Event_Button_Achievements;
 		buttonSettings.__released -= Event_Button_Settings;
 		
 		InputManager.Keys_Remove(KeyCode.Escape, null, Event_Key_Back);
@@ -99,11 +99,11 @@ public class MenuDialog_Main : Dialog
 		Close();
 	}
 	
-	private void Event_Button_Achievments(GameObject pButton)
+	private void Event_Button_Achievements(GameObject pButton)
 	{
 		__closed += delegate()
 		{
-			MenuDialog_Achievements pDAchievements = MenuGlobal.dialogs.Open("Achievements") as MenuDialog_Achievements;
+			MenuGlobal.dialogs.Open("Achievements");
 		};
 		
 		Close();

@@ -92,11 +92,11 @@ public class OOPManager
 
 	public static OOPItem Add(float pTime, System.Action pAction, bool pUseTicks)
 	{
-		OOPItem ltnItem = new OOPItem (pTime, pAction, pUseTicks);
-		OOPManager.stack.Add (ltnItem);
+		OOPItem item = new OOPItem (pTime, pAction, pUseTicks);
+		OOPManager.stack.Add (item);
 		OOPManager.count = OOPManager.stack.Count;
 
-		return ltnItem;
+		return item;
 	}
 
 	public static void Remove(OOPItem oItem)

@@ -316,7 +316,7 @@ public class Player : MonoBehaviour
 	}
 	private void IntroOutro_Lerp(IntroOutro pSequence)
 	{
-		// timeTotal must be non-zero; both sequences set it to 2.0.
+		// timeTotal must be non-zero; the intro sets it to INTRO_TIME and the outro to OUTRO_TIME.
 		float ratio = pSequence.time / pSequence.timeTotal;
 		
 		//Lerp position
